@@ -1,0 +1,9 @@
+using ExtraCoroutine;
+using UnityEngine;
+
+internal class BlankHelper
+{
+	public BlankHelper()
+	{
+	}
+}

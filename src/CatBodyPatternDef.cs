@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CatBodyPatternDef {
+	public string partName;
+	public Color partColor;
+}

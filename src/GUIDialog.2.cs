@@ -1,0 +1,4 @@
+using UnityEngine;
+using UIPixelPerfectTool;
+
+public delegate void GUIDialogCallback (GUIDialog dialog, GUIDialog.GUIDialogButton button);

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ExtraCoroutine;
+
+public enum GUIPanelTransition
+{
+	NONE,
+	LEFT,
+	RIGHT,
+	UP,
+	DOWN
+}
