@@ -32,7 +32,7 @@ public class CardCollection : MonoBehaviour {
 			return false;
 		}
 		try { 
-			if(Type == CollectionType.Deck) {
+			if(Type == CollectionType.Seed) {
 				if(!isUndo) {
 					CardGenerator.History.Regist( new Card[] {card}, this );
 				}
@@ -176,7 +176,7 @@ public class CardCollection : MonoBehaviour {
 			return;
 		Cards.Remove(card);
 		
-		if(Type == CollectionType.Deck) {
+		if(Type == CollectionType.Seed) {
 			collider.enabled = Cards.Count == 0;
 		}
 		
@@ -188,7 +188,7 @@ public class CardCollection : MonoBehaviour {
 				}
 				lPeekCard.ShowFace();
 			}
-			else if(Type == CollectionType.Deck) {
+			else if(Type == CollectionType.Seed) {
 				lPeekCard.ShowBack();
 			}
 			lPeekCard.NextSibilng = null;

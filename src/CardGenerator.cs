@@ -468,7 +468,7 @@ public class CardGenerator : MonoBehaviour
 					}
 					if (touchCard != null)
 					{
-						if (touchCard.CardsGroup.Type == CollectionType.None ||
+						if (touchCard.CardsGroup.Type == CollectionType.Seed ||
 						    touchCard.IsFace)
 						{
 							// From the waste only its top card may be picked up.
@@ -502,7 +502,7 @@ public class CardGenerator : MonoBehaviour
 			{
 				if (mTouchObject != null &&
 					mTouchObject.IsFace &&
-					mTouchObject.CardsGroup.Type != CollectionType.None)
+					mTouchObject.CardsGroup.Type != CollectionType.Seed)
 				{
 					// The dragged card is pushed 300 units toward the front so it draws above the
 					// table; DragCard moves the cards stacked on it too.
@@ -591,9 +591,9 @@ public class CardGenerator : MonoBehaviour
 			{
 				if (mTouchObject != null)
 				{
-					// A card whose collection type is None is handled as a stock tap: the draw
+					// A card whose collection type is Seed is handled as a stock tap: the draw
 					// happens only if the release ray still hits that same card.
-					if (mTouchObject.CardsGroup.Type == CollectionType.None)
+					if (mTouchObject.CardsGroup.Type == CollectionType.Seed)
 					{
 						Ray ray = Camera.mainCamera.ScreenPointToRay(inputPosition);
 						RaycastHit hit;

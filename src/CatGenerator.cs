@@ -26,7 +26,7 @@ public class CatGenerator : MonoBehaviour
 	public bool IsRoomChangedNow;
 	void Update ()
 	{
-		if (GameManager.sInstance.State != GameManager.GameState.Game)
+		if (GameManager.sInstance.State != GameState.MAIN)
 			return;
 
 		if (mGenerateTime == -1 || Time.time - mGenerateTime > MinimumGenerateSpan)
@@ -57,7 +57,7 @@ public class CatGenerator : MonoBehaviour
 	public List<int> aCatList;
 	public void GenerateAfterGame()
 	{
-		if (GameManager.sInstance.State != GameManager.GameState.Game)
+		if (GameManager.sInstance.State != GameState.MAIN)
 			return;
 
 		if (CatList.Count >= MaxCount)

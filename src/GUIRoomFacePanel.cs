@@ -51,7 +51,7 @@ public class GUIRoomFacePanel : GUIPanel
     public bool CheckSolitaireGame()
     {
         bool isStart = false;
-        if (GameManager.sInstance.State == apstate.Room && PlayerPrefs.GetInt("SolitaireSave", 0) == 1)
+        if (GameManager.sInstance.State == GameState.MAIN && PlayerPrefs.GetInt("SolitaireSave", 0) == 1)
         {
             GUIDialog dialog = GUIDialog.Show(null, GameString.GetString("GAME_CONTINUE"), GUIDialog.GUIDialogButton.YesNo, true);
             dialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton button)
@@ -78,7 +78,7 @@ public class GUIRoomFacePanel : GUIPanel
     public bool CheckMineSweeperGame()
     {
         bool isStart = false;
-        if (GameManager.sInstance.State == apstate.Room && PlayerPrefs.GetInt("MineSweeperSave", 0) == 1)
+        if (GameManager.sInstance.State == GameState.MAIN && PlayerPrefs.GetInt("MineSweeperSave", 0) == 1)
         {
             GUIDialog dialog = GUIDialog.Show(null, GameString.GetString("GAME_CONTINUE"), GUIDialog.GUIDialogButton.YesNo, true);
             dialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton button)
@@ -177,7 +177,7 @@ public class GUIRoomFacePanel : GUIPanel
             {
                 if (iTransform.name == "Item" || iTransform.name == "ItemNoSelection")
                 {
-                    GUIRoomItemPanel panel = GameObject.Instantiate(Resources.Load("GUI/GUIRoomItemPanel")).GetComponent<GUIRoomItemPanel>();
+                    GUIRoomItemPanel panel = ((GameObject)GameObject.Instantiate(Resources.Load("GUI/GUIRoomItemPanel"))).GetComponent<GUIRoomItemPanel>();
                     panel.transform.parent = transform.parent;
                     panel.Show();
                     GUIMainTutoPanel.sInstance.StateIndex++;
@@ -202,7 +202,7 @@ public class GUIRoomFacePanel : GUIPanel
 
         if (iTransform.name == "Solitaire")
         {
-            if (GameManager.sInstance.State == apstate.Room)
+            if (GameManager.sInstance.State == GameState.MAIN)
             {
                 if (PlayerPrefs.GetInt("SolitaireSave", 0) == 1)
                 {
@@ -218,7 +218,7 @@ public class GUIRoomFacePanel : GUIPanel
 
         if (iTransform.name == "MineSweeper")
         {
-            if (GameManager.sInstance.State == apstate.Room)
+            if (GameManager.sInstance.State == GameState.MAIN)
             {
                 if (PlayerPrefs.GetInt("MineSweeperSave", 0) == 1)
                 {
@@ -240,20 +240,20 @@ public class GUIRoomFacePanel : GUIPanel
         //アイテムを表示する
         if (iTransform.name == "Item" || iTransform.name == "ItemNoSelection")
         {
-            GUIRoomItemPanel panel = GameObject.Instantiate(Resources.Load("GUI/GUIRoomItemPanel")).GetComponent<GUIRoomItemPanel>();
+            GUIRoomItemPanel panel = ((GameObject)GameObject.Instantiate(Resources.Load("GUI/GUIRoomItemPanel"))).GetComponent<GUIRoomItemPanel>();
             panel.transform.parent = transform.parent;
             panel.Show();
         }
 
         if (iTransform.name == "Menu")
         {
-            GUIRoomMenuPanel panel = GameObject.Instantiate(Resources.Load("GUI/GUIRoomMenuPanel")).GetComponent<GUIRoomMenuPanel>();
+            GUIRoomMenuPanel panel = ((GameObject)GameObject.Instantiate(Resources.Load("GUI/GUIRoomMenuPanel"))).GetComponent<GUIRoomMenuPanel>();
             panel.transform.parent = transform.parent;
             panel.Show();
         }
         if (iTransform.name == "Room")
         {
-            GUIRoomRoomPanel panel = GameObject.Instantiate(Resources.Load("GUI/GUIRoomRoomPanel")).GetComponent<GUIRoomRoomPanel>();
+            GUIRoomRoomPanel panel = ((GameObject)GameObject.Instantiate(Resources.Load("GUI/GUIRoomRoomPanel"))).GetComponent<GUIRoomRoomPanel>();
             panel.transform.parent = transform.parent;
             panel.Show();
         }

@@ -122,7 +122,7 @@ public class GUIRoomItemPanel : GUIPanel
             }
             else if (iTransform.name.StartsWith("Buy"))
             {
-                GUIRoomMenuPanel menu = GameObject.Instantiate(Resources.Load("GUI/GUIRoomMenuPanel")).GetComponent<GUIRoomMenuPanel>();
+                GUIRoomMenuPanel menu = ((GameObject)GameObject.Instantiate(Resources.Load("GUI/GUIRoomMenuPanel"))).GetComponent<GUIRoomMenuPanel>();
                 menu.transform.parent = GUIPanelManager.sInstance.transform;
                 menu.gameObject.SetActiveRecursively(false);
                 GUIRoomSubMenuShopPanel shop = menu.Shop.GetComponent<GUIRoomSubMenuShopPanel>();

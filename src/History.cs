@@ -80,7 +80,7 @@ public class History
           card.transform.position = position;
           item.OriginCardCollection.Add( card, true, false, true, true, true );
         }
-        else if ( CollectionType.SeedLeft == item.OriginCardCollection.Type )
+        else if ( CollectionType.Seed == item.OriginCardCollection.Type )
         {
           Vector3 position = card.transform.position;
           position.z -= 50;
