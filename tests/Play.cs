@@ -10,13 +10,14 @@ namespace Tests
 		public static List<string> Log = new List<string>();
 
 		/// <summary>The Player on a fresh scene; a returning player unless told otherwise.</summary>
-		public static Player Start(bool returning = true, Action prepare = null, string prefs = null, int seed = 0)
+		public static Player Start(bool returning = true, Action prepare = null, string prefs = null, int seed = 0, string dateUrl = null)
 		{
 			Log = new List<string>();
 			Host.Log = line => Log.Add(line);
 			Player player = new Player();
 			player.PrefsFile = prefs;
 			player.Seed = seed;
+			if (dateUrl != null) player.DateUrl = dateUrl;
 			player.Prepare = delegate
 			{
 				if (returning) PlayerPrefs.SetInt("PlayedOnce", 1);

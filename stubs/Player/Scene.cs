@@ -11,6 +11,8 @@ public static partial class Scene
 {
 	public static GameObject GUIGroupManage;
 	public static List<GUIPanel> Panels;
+	/// <summary>ItemController's prefabs by item index; PanelAssets makes them.</summary>
+	public static ItemBase[] ItemPrefabs;
 
 	static partial void PanelAssets();
 	static partial void MenuAssets();
@@ -133,6 +135,7 @@ public static partial class Scene
 		GameObject camera = B.Go("Main Camera", null, 0, 0, -1000);
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		camera.AddComponent<AspectHelper>();
 
 		B.Go<PlayerController>("PlayerController");
 		GameStrings();
@@ -147,12 +150,12 @@ public static partial class Scene
 
 		CatGenerator generator = B.Go<CatGenerator>("CatGenerator");
 		generator.MinimumGenerateSpan = 10;
+		Host.BeginAssets();   // the icons are prefabs: outside the scene, their clones live
 		generator.EmotionHeart = Heart();
 		generator.NewIcon = NewIconPrefab();
 		generator.MaxFriendship = B.Go("MaxFriendshipIcon");
 		generator.ZzzIcon = B.Go("ZzzIcon");
-		foreach (GameObject icon in new[] { generator.EmotionHeart, generator.NewIcon, generator.MaxFriendship, generator.ZzzIcon })
-			icon.active = false;
+		Host.BeginScene();
 
 		Items();
 
@@ -234,8 +237,8 @@ public static partial class Scene
 		heart.Gauge = B.Go("Gauge", heart.transform);
 		heart.MaxHeart = B.Go("MaxHeart", heart.transform);
 		heart.SmallHeart = B.Go("SmallHeart");
-		heart.SmallHeart.AddComponent<SmallCatHeart>();
-		heart.SmallHeart.active = false;
+		heart.SmallHeart.AddComponent<exSprite>();
+		heart.SmallHeart.AddComponent<SmallCatHeart>().HeartColors = new Color[] { Color.white };
 		return heart.gameObject;
 	}
 
@@ -264,7 +267,7 @@ public static partial class Scene
 			infos.Add(info);
 		}
 		items.Items = infos.ToArray();
-		items.ItemPrefabs = new ItemBase[infos.Count];
+		items.ItemPrefabs = ItemPrefabs ?? new ItemBase[infos.Count];
 		items.ItemIconBack = B.Sprite("ItemIconBack", items.transform, 0, 0);
 		items.ItemIcon = B.Sprite("ItemIcon", items.ItemIconBack.transform).transform;
 		items.Fukidashi = B.Sprite("Fukidashi", items.transform);

@@ -122,7 +122,7 @@ public static partial class Scene
 		return row.gameObject;
 	}
 
-	/// <summary>The help menu: one button a game's help pages, and the cat help.</summary>
+	/// <summary>The help menu: a button for each game's help pages and one for the cat help.</summary>
 	static GameObject HelpMenu()
 	{
 		GUIRoomSubMenuHelpPanel help = MenuPart<GUIRoomSubMenuHelpPanel>("Help", null, 0, 0, 0);

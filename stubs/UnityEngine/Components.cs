@@ -85,11 +85,12 @@ namespace UnityEngine
 		public bool isPlaying => playing is not null;
 		public bool IsPlaying(string n) => playing is not null && playingName == n;
 
-		/// <summary>An unknown clip does nothing.</summary>
+		/// <summary>An unknown clip does nothing; the clip already playing goes on, not rewound.</summary>
 		public bool Play(string n)
 		{
 			int i = m_Names.IndexOf(n);
 			if (i < 0) return false;
+			if (playing is not null && playingName == n) return true;   // already playing: not rewound
 			playing = m_Clips[i]; playingName = n;
 			startTime = Time.time;
 			nextEvent = 0;

@@ -75,11 +75,11 @@ namespace UnityEngine
 				if (Lifecycle.Live(mb) && Messages.Has(mb, message)) Messages.Call(mb, message);
 		}
 
-		/// <summary>Frames of 1/30 s until that much game time passed (with timeScale 0: that many real frames).</summary>
+		/// <summary>Frames of 1/30 s until that much game time passed (with timeScale 0: that many real frames), or until Application.Quit.</summary>
 		public static void Wait(float seconds)
 		{
 			float end = Time.time + seconds, real = 0f;
-			while (Time.time < end - 1e-4f)
+			while (Time.time < end - 1e-4f && !QuitRequested)
 			{
 				if (Time.timeScale == 0f && real >= seconds - 1e-4f) break;
 				Step();

@@ -279,7 +279,7 @@ public class iTween : MonoBehaviour
 	}
 
 	// Sends the callback named by key (onstart, onupdate, oncomplete) to its *target with its *params
-	// (onupdate of ValueTo: the current value).
+	// (onupdate of ValueTo: the current value); a target without such a method is passed over, as iTween does.
 	void Send(string key, object value)
 	{
 		if (!Has(key)) return;
@@ -291,8 +291,8 @@ public class iTween : MonoBehaviour
 		}
 		if (receiver == null) return;
 		object param = kind == Kind.Value && key == "onupdate" ? value : Has(key + "params") ? args[key + "params"] : null;
-		if (param == null) receiver.SendMessage(args[key].ToString());
-		else receiver.SendMessage(args[key].ToString(), param);
+		if (param == null) receiver.SendMessage(args[key].ToString(), SendMessageOptions.DontRequireReceiver);
+		else receiver.SendMessage(args[key].ToString(), param, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void Kill()
