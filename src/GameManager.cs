@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
 
     Solitaire.GetComponent<CardGenerator>().OnBack = delegate()
       {
-        PlayerPrefs.DeleteKey( "SolitairaSave" );
+        PlayerPrefs.DeleteKey( "SolitaireSave" );
           ResumeMainGame();
           SoundController.PlayBGM( BGMClips.MAIN );
 

@@ -294,15 +294,16 @@ public static partial class Scene
 		face.HonorBackground = B.Sprite("HonorBackground", top, 120, 0, 10);
 		face.TextHonor = B.Label("TextHonor", face.HonorBackground.transform, 0, 0);
 		face.CollectionGauge = B.Go("CollectionGauge", top, 120, -30);
-		Transform bottom = B.Go("BottomGroup", go.transform, 0, -360).transform;
+		// The game buttons sit where GameManager puts them back after a game (local y -58 and -60).
+		Transform bottom = B.Go("BottomGroup", go.transform, 0, -302).transform;
 		face.BottomGroup = bottom.gameObject;
-		face.Solitaire = B.Button("Solitaire", bottom, -180, 0).transform;
-		face.MineSweeper = B.Button("MineSweeper", bottom, -90, 0).transform;
-		B.Button("Item", bottom, 0, 0);
-		B.Button("Collection", bottom, 90, 0);
-		B.Button("Room", bottom, 180, 0);
-		face.CollectionNew = B.Go("CollectionNew", bottom, 90, 30);
-		face.ItemIcon = B.Go("ItemIcon", bottom, 0, 30);
+		face.Solitaire = B.Button("Solitaire", bottom, -180, -58).transform;
+		face.MineSweeper = B.Button("MineSweeper", bottom, -90, -60).transform;
+		B.Button("Item", bottom, 0, -58);
+		B.Button("Collection", bottom, 90, -58);
+		B.Button("Room", bottom, 180, -58);
+		face.CollectionNew = B.Go("CollectionNew", bottom, 90, -28);
+		face.ItemIcon = B.Go("ItemIcon", bottom, 0, -28);
 		B.Button("Menu", go.transform, 190, 300);
 		face.UseCoin = CoinDialog(gui);
 		face.UseTicket = TicketDialog(gui);

@@ -51,9 +51,17 @@ namespace UnityEngine
 		}
 		public void SetActiveRecursively(bool state)
 		{
+			// Every flag first, then the messages: what an OnEnable turns off stays off.
 			var all = new List<GameObject>();
 			World.Collect(this, all);
-			foreach (var g in all) g.active = state;
+			var changed = all.FindAll(g => g.m_active != state);
+			foreach (var g in changed) g.m_active = state;
+			foreach (var g in changed)
+			{
+				if (g.state != GOState.Live || g.destroyed) continue;
+				if (!g.m_active) Scheduler.StopFor(g);
+				Lifecycle.RefreshGO(g);
+			}
 		}
 
 		internal Component AddComponentRaw(Type t)
