@@ -16,7 +16,7 @@ public class GUIDebugPanel : GUIPanel
 		}
 		if(iTransform.name == "CAT_NEW")
 		{
-			CatGenerator.sInstance.GenerateCat(UnityEngine.Random.Range(0, 160));
+			CatGenerator.sInstance.GenerateCat(UnityEngine.Random.Range(0, CatInfoList.sInstance.CatList.Count));
 		}
 		if(iTransform.name == "MATATABI")
 		{

@@ -25,7 +25,7 @@ public class Player
 		if (PrefsFile != null) Host.PrefsFile = PrefsFile;
 		Host.Seed(Seed);
 		if (Prepare != null) Prepare();
-		Scene.Build(this);
+		if (Capture) Scene.BuildCapture(this); else Scene.Build(this);
 		Host.Step(Frame);
 	}
 

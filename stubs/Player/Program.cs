@@ -17,7 +17,7 @@ public static class Program
 		}
 		player.Start();
 		string line;
-		while (!player.Quitted && (line = Console.ReadLine()) != null)
+		while (!player.Quitted && !UnityEngine.Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			try { Console.Write(player.Run(line)); }
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
