@@ -186,7 +186,10 @@ namespace Tests
 			player.Tap("ENDING");
 			Transform content = GameObject.Find("Ending(Clone)").transform.Find("Rise/Content");
 			Assert.True(content.localPosition.y < -100);
+			Assert.NotNull(GameObject.Find("Sparkle"));
 			player.Wait(1.5f);
+			// AnimationHelper takes the one-shot sparkle away when its clip ends
+			Assert.Null(GameObject.Find("Sparkle"));
 			Assert.Equal(0f, content.localPosition.y, 0);
 			Assert.Equal("Thank you for playing wi\nth the cats of every roo\nm.", Player.Text("ThankYou"));
 			Explode confetti = GameObject.Find("Confetti").GetComponent<Explode>();

@@ -134,6 +134,11 @@ public static partial class Scene
 		confetti.Particles = new GameObject[6];
 		for (int i = 0; i < confetti.Particles.Length; i++)
 			confetti.Particles[i] = B.Sprite("Particle" + i, confetti.transform).gameObject;
+		GameObject sparkle = B.Sprite("Sparkle", go.transform, 0, 200, -3).gameObject;   // a one-shot effect
+		Animation shine = sparkle.AddComponent<Animation>();
+		shine.clip = B.Anim(shine, "Sparkle", 1f);
+		shine.playAutomatically = true;
+		sparkle.AddComponent<AnimationHelper>().Finish = AnimationHelper.ANIMATION_FINISH.DESTROY;
 		ending.RoomIdList = new List<RoomCatIdList>();
 		for (int i = 0; i < 5; i++)
 		{

@@ -98,9 +98,16 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = null; }
 
+		/// <summary>The default clip; with playAutomatically it plays each time the object becomes active.</summary>
+		public AnimationClip clip;
+		public bool playAutomatically;
+		int lastTick = -2;
+
 		/// <summary>Once a frame: the events that came due, then the end of the clip.</summary>
 		internal void Tick()
 		{
+			if (playAutomatically && clip != null && lastTick != World.frame - 1) Play(clip.name);
+			lastTick = World.frame;
 			var c = playing;
 			if (c is null) return;
 			float t = Time.time - startTime;
