@@ -45,6 +45,37 @@ public static class B
 		return box;
 	}
 
+	/// <summary>A panel of the GUI: it reads the taps of the GUI layer.</summary>
+	public static T Panel<T>(string name, Transform parent, float x, float y, float z) where T : GUIController
+	{
+		T panel = Go<T>(name, parent, x, y, z);
+		panel.GUILayerMask = GUIMask;
+		return panel;
+	}
+
+	/// <summary>A dimming "Background": a blank sprite over the whole screen that keeps taps from what lies behind.</summary>
+	public static exSprite Dim(Transform parent)
+	{
+		exSprite dim = Sprite("Background", parent, 0, 0);
+		Box(dim.gameObject, 480, 800);
+		return dim;
+	}
+
+	/// <summary>A help panel's parts: four pages side by side on its Foreground, the page number, Back, Next and Close.</summary>
+	public static void HelpPages(GUIPanel panel, int pageWidth, out GameObject pages, out exSpriteFont number, out exSprite back, out exSprite next)
+	{
+		panel.Background = Dim(panel.transform);
+		panel.Foreground = Go("Foreground", panel.transform, 0, 0, -1);
+		Transform fore = panel.Foreground.transform;
+		pages = Go("Pages", fore);
+		for (int i = 0; i < 4; i++) Sprite("Page" + (i + 1), pages.transform, i * pageWidth, 0);
+		number = Label("PageNumber", fore, 0, -250, "1/4");
+		back = Button("Back", fore, -150, -250).GetComponent<exSprite>();
+		next = Button("Next", fore, 150, -250).GetComponent<exSprite>();
+		Button("Close", fore, 190, 300);
+		Layer(panel.gameObject, GUI);
+	}
+
 	public static exSpriteFont Label(string name, Transform parent, float x, float y, string text = "")
 	{
 		exSpriteFont font = Go<exSpriteFont>(name, parent, x, y, -1);

@@ -51,6 +51,12 @@ public static partial class Scene
 		GUIDialog dialog = Dialog<GUIDialog>("Dialog", null);
 		B.Layer(dialog.gameObject, B.GUI);
 		Host.RegisterAsset("Prefab/Dialog", dialog.gameObject);
+		// the star that carries a game's result points to the face: the score and two particle emitters
+		RewardStar star = B.Go<RewardStar>("RewardStar");
+		star.Score = B.Label("Score", star.transform, 0, 0);
+		star.particle1 = B.Go<ParticleEmitter>("Particle1", star.transform);
+		star.particle2 = B.Go<ParticleEmitter>("Particle2", star.transform);
+		Host.RegisterAsset("Prefab/RewardStar", star.gameObject);
 		foreach (string bgm in Enum.GetNames(typeof(BGMClips)))
 			Host.RegisterAsset("Sound/" + bgm, B.Sound(bgm));
 		foreach (List<string> cat in CatIds())

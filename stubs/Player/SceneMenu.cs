@@ -14,23 +14,6 @@ public static partial class Scene
 		Host.RegisterAsset("Prefab/Neconohi", Neconohi());
 	}
 
-	/// <summary>A GUI panel of the menu: on the GUI layer, reading taps of that layer.</summary>
-	static T MenuPart<T>(string name, Transform parent, float x, float y, float z) where T : GUIPanel
-	{
-		T panel = B.Go<T>(name, parent, x, y, z);
-		panel.GUILayerMask = B.GUIMask;
-		return panel;
-	}
-
-	/// <summary>A dimming background: a blank sprite over the whole screen that keeps taps from what lies behind.</summary>
-	static exSprite Dim(Transform parent)
-	{
-		exSprite dim = B.Sprite("Background", parent, 0, 0);
-		dim.transform.localPosition = Vector3.zero;
-		B.Box(dim.gameObject, 480, 800);
-		return dim;
-	}
-
 	/// <summary>A button whose sprite has two frames (off, on).</summary>
 	static Transform Toggle(string name, Transform parent, float x, float y)
 	{
@@ -43,8 +26,8 @@ public static partial class Scene
 	/// that they come into view when the Foreground moves up.</summary>
 	static GameObject MenuPanel()
 	{
-		GUIRoomMenuPanel menu = MenuPart<GUIRoomMenuPanel>("GUIRoomMenuPanel", null, 0, 0, -600);
-		menu.Background = Dim(menu.transform);
+		GUIRoomMenuPanel menu = B.Panel<GUIRoomMenuPanel>("GUIRoomMenuPanel", null, 0, 0, -600);
+		menu.Background = B.Dim(menu.transform);
 		menu.Foreground = B.Go("Foreground", menu.transform, 0, 0, -300);
 		Transform fore = menu.Foreground.transform;
 		B.Button("Help", fore, -100, 200);
@@ -57,13 +40,13 @@ public static partial class Scene
 		menu.SubMenu = B.Go("SubMenu", fore, 0, 0, -10);
 		Transform sub = menu.SubMenu.transform;
 
-		GUIRoomSubMenuSettingPanel setting = MenuPart<GUIRoomSubMenuSettingPanel>("Setting", sub, 0, -760, -1);
+		GUIRoomSubMenuSettingPanel setting = B.Panel<GUIRoomSubMenuSettingPanel>("Setting", sub, 0, -760, -1);
 		setting.SE = Toggle("SE", setting.transform, -80, 100);
 		setting.BGM = Toggle("BGM", setting.transform, 80, 100);
 		B.Button("CloseSetting", setting.transform, 190, 260);
 		menu.Setting = setting.gameObject;
 
-		GUIRoomSubMenuSharePanel share = MenuPart<GUIRoomSubMenuSharePanel>("Share", sub, 0, -760, -1);
+		GUIRoomSubMenuSharePanel share = B.Panel<GUIRoomSubMenuSharePanel>("Share", sub, 0, -760, -1);
 		share.Menu = menu;
 		share.ShareMessagetext = B.Label("ShareMessage", share.transform, 0, 220);
 		share.InvitationButton = B.Button("Invitation", share.transform, -100, 150).GetComponent<exSprite>();
@@ -74,7 +57,7 @@ public static partial class Scene
 		B.Button("CloseShare", share.transform, 190, 260);
 		menu.Share = share.gameObject;
 
-		GUIRoomSubMenuShopPanel shop = MenuPart<GUIRoomSubMenuShopPanel>("Shop", sub, 0, -760, -1);
+		GUIRoomSubMenuShopPanel shop = B.Panel<GUIRoomSubMenuShopPanel>("Shop", sub, 0, -760, -1);
 		shop.Menu = menu;
 		shop.Background = menu.Background;
 		shop.Foreground = B.Go("Foreground", shop.transform);
@@ -95,7 +78,7 @@ public static partial class Scene
 		shop.DoublePointCount = B.Label("DoublePointCount", content, 0, -10);
 		menu.Shop = shop.gameObject;
 
-		GUIRoomAshiatoPanel ashiato = MenuPart<GUIRoomAshiatoPanel>("Ashiato", sub, 0, -760, -1);
+		GUIRoomAshiatoPanel ashiato = B.Panel<GUIRoomAshiatoPanel>("Ashiato", sub, 0, -760, -1);
 		ashiato.Ashiato = AshiatoRow();
 		ashiato.Border = B.Clip(2);
 		ashiato.ScrollView = B.Go<exSoftClip>("ScrollView", ashiato.transform);
@@ -125,7 +108,7 @@ public static partial class Scene
 	/// <summary>The help menu: a button for each game's help pages and one for the cat help.</summary>
 	static GameObject HelpMenu()
 	{
-		GUIRoomSubMenuHelpPanel help = MenuPart<GUIRoomSubMenuHelpPanel>("Help", null, 0, 0, 0);
+		GUIRoomSubMenuHelpPanel help = B.Panel<GUIRoomSubMenuHelpPanel>("Help", null, 0, 0, 0);
 		B.Button("Solitarie", help.transform, 0, 150);
 		B.Button("MineSweeper", help.transform, 0, 50);
 		B.Button("Cat", help.transform, 0, -50);
@@ -137,25 +120,16 @@ public static partial class Scene
 	/// <summary>The cat help: four pages side by side, a page number, Back, Next and Close.</summary>
 	static GameObject CatHelp()
 	{
-		GUICatHelpPanel panel = MenuPart<GUICatHelpPanel>("GUICatHelpPanel", null, 0, 0, -930);
-		panel.Background = Dim(panel.transform);
-		panel.Foreground = B.Go("Foreground", panel.transform, 0, 0, -1);
-		Transform fore = panel.Foreground.transform;
-		panel.Pages = B.Go("Pages", fore);
-		for (int i = 0; i < 4; i++) B.Sprite("Page" + (i + 1), panel.Pages.transform, i * panel.PageWidth, 0);
-		panel.PageNumber = B.Label("PageNumber", fore, 0, -250, "1/4");
-		panel.Back = B.Button("Back", fore, -150, -250).GetComponent<exSprite>();
-		panel.Next = B.Button("Next", fore, 150, -250).GetComponent<exSprite>();
-		B.Button("Close", fore, 190, 300);
-		B.Layer(panel.gameObject, B.GUI);
+		GUICatHelpPanel panel = B.Panel<GUICatHelpPanel>("GUICatHelpPanel", null, 0, 0, -930);
+		B.HelpPages(panel, panel.PageWidth, out panel.Pages, out panel.PageNumber, out panel.Back, out panel.Next);
 		return panel.gameObject;
 	}
 
 	/// <summary>The login bonus: the day count, seven stamps and a board that closes it when touched.</summary>
 	static GameObject LoginBonus()
 	{
-		GUIRoomLoginBonusPanel panel = MenuPart<GUIRoomLoginBonusPanel>("DailyLoginBonus", null, 0, 0, -930);
-		panel.Background = Dim(panel.transform);
+		GUIRoomLoginBonusPanel panel = B.Panel<GUIRoomLoginBonusPanel>("DailyLoginBonus", null, 0, 0, -930);
+		panel.Background = B.Dim(panel.transform);
 		panel.Foreground = B.Go("Foreground", panel.transform, 0, 0, -1);
 		Transform fore = panel.Foreground.transform;
 		B.Button("Board", fore, 0, 0, 400, 500);
@@ -171,7 +145,7 @@ public static partial class Scene
 	/// <summary>The cat-day popup: the reward's icon (three frames), touched to take it.</summary>
 	static GameObject Neconohi()
 	{
-		GUIRoomNeconohi popup = MenuPart<GUIRoomNeconohi>("Neconohi", null, 0, 0, -930);
+		GUIRoomNeconohi popup = B.Panel<GUIRoomNeconohi>("Neconohi", null, 0, 0, -930);
 		B.Box(popup.gameObject, 480, 800);
 		popup.Icons = B.Clip(3);
 		popup.Icon = B.Button("Icon", popup.transform, 0, 0, 200, 200).GetComponent<exSprite>();

@@ -1,7 +1,7 @@
 // The start (stand-in for the Unity player), part minesweeper: Prefab/MineSweeper ("Border/MineSweeper" with the
 // controller, its block, flag and mouse prefabs, the minimap and scroll bars, the clear and game-over messages;
 // "GUIPanelManager" with the face, the new-game panel and the four result panels), Prefab/MineSweeperTutorial,
-// Prefab/MineSweeperMapTutorial, Prefab/GUIMineSweeperHelpPanel and Prefab/RewardStar (when no other part gave it).
+// Prefab/MineSweeperMapTutorial, Prefab/GUIMineSweeperHelpPanel.
 using UnityEngine;
 
 public static partial class Scene
@@ -13,7 +13,6 @@ public static partial class Scene
 		Host.RegisterAsset("Prefab/MineSweeperTutorial", MineTutorial());
 		Host.RegisterAsset("Prefab/MineSweeperMapTutorial", MineMapTutorial());
 		Host.RegisterAsset("Prefab/GUIMineSweeperHelpPanel", MineHelp());
-		if (Resources.Load("Prefab/RewardStar") == null) Host.RegisterAsset("Prefab/RewardStar", MineRewardStar());
 	}
 
 	static MineSweeperLevel MineLevel(string name, int size, int mice)
@@ -51,21 +50,6 @@ public static partial class Scene
 		mouse.animations.Add(MineClip("MouseOuting", 4));
 		block.PrefabMouse = mouse.gameObject;
 		return block.gameObject;
-	}
-
-	static T MinePanel<T>(string name, Transform parent, float x, float y, float z) where T : GUIPanel
-	{
-		T panel = B.Go<T>(name, parent, x, y, z);
-		panel.GUILayerMask = B.GUIMask;
-		return panel;
-	}
-
-	/// <summary>A full-screen blank sprite that keeps taps from what lies behind.</summary>
-	static exSprite MineDim(Transform parent)
-	{
-		exSprite dim = B.Sprite("Background", parent, 0, 0);
-		B.Box(dim.gameObject, 480, 800);
-		return dim;
 	}
 
 	/// <summary>The game: the board fills x -224..224, y -304..144 (8 x 8 blocks of 56); above it the clock and the
@@ -119,7 +103,7 @@ public static partial class Scene
 		GameObject gui = B.Go("GUIPanelManager", root.transform, 0, 0, -100);
 		GUIPanelManager manager = gui.AddComponent<GUIPanelManager>();
 
-		GUIMineSweeperFace face = MinePanel<GUIMineSweeperFace>("MineSweeperFace", gui.transform, 0, 0, 0);
+		GUIMineSweeperFace face = B.Panel<GUIMineSweeperFace>("MineSweeperFace", gui.transform, 0, 0, 0);
 		face.MineSweeperController = ms;
 		ms.Face = face;
 		GameObject hud = B.Go("HUD", face.transform, 0, 360);
@@ -140,7 +124,7 @@ public static partial class Scene
 		B.Button("Next", ms.GameOverMessage.transform, 0, -260, 120, 50);
 
 		// The level buttons lie in a row at the board's foot, clear of the debug panel's buttons.
-		GUIMineSweeperNewGamePanel newGame = MinePanel<GUIMineSweeperNewGamePanel>("MineSweeperNewGame", gui.transform, 0, 0, -60);
+		GUIMineSweeperNewGamePanel newGame = B.Panel<GUIMineSweeperNewGamePanel>("MineSweeperNewGame", gui.transform, 0, 0, -60);
 		newGame.HUD = hud;
 		for (int i = 0; i < ms.Levels.Length; i++)
 			B.Button(ms.Levels[i].LevelName, newGame.transform, -180 + 90 * i, -260, 80, 50);
@@ -164,9 +148,9 @@ public static partial class Scene
 	/// background, the double-point mark and ResultRoom.</summary>
 	static GUIMineSweeperResultPanel MineResult(string name, Transform gui, MineSweeperController ms)
 	{
-		GUIMineSweeperResultPanel panel = MinePanel<GUIMineSweeperResultPanel>(name, gui, 0, 0, -90);
+		GUIMineSweeperResultPanel panel = B.Panel<GUIMineSweeperResultPanel>(name, gui, 0, 0, -90);
 		panel.MineSweeperController = ms;
-		MineDim(panel.transform);
+		B.Dim(panel.transform);
 		string[] rows = { "BlockOpen", "Flag", "FlagWrong", "BlockCount", "MineCount", "Bonus", "Total" };
 		exSpriteFont[] labels = new exSpriteFont[rows.Length];
 		for (int i = 0; i < rows.Length; i++)
@@ -190,7 +174,7 @@ public static partial class Scene
 	/// the button that goes Next, Next1, Start.</summary>
 	static GameObject MineTutorial()
 	{
-		GUIMineSweeperTutoPanel panel = MinePanel<GUIMineSweeperTutoPanel>("MineSweeperTutorial", null, 0, 0, -800);
+		GUIMineSweeperTutoPanel panel = B.Panel<GUIMineSweeperTutoPanel>("MineSweeperTutorial", null, 0, 0, -800);
 		B.Box(panel.gameObject, 480, 800);
 		panel.Border = B.Go<exSpriteBorder>("Border", panel.transform, 0, 250, -1);
 		panel.BorderText = B.Label("BorderText", panel.Border.transform, 0, 40);
@@ -215,7 +199,7 @@ public static partial class Scene
 	/// <summary>The minimap's explanation: a finger beside the map and Next.</summary>
 	static GameObject MineMapTutorial()
 	{
-		GUIMineSweeperMapTutoPanel panel = MinePanel<GUIMineSweeperMapTutoPanel>("MineSweeperMapTutorial", null, 0, 0, -800);
+		GUIMineSweeperMapTutoPanel panel = B.Panel<GUIMineSweeperMapTutoPanel>("MineSweeperMapTutorial", null, 0, 0, -800);
 		B.Box(panel.gameObject, 480, 800);
 		panel.Finger = B.Sprite("Finger", panel.transform, 170, 180).gameObject;
 		panel.Finger.active = false;
@@ -227,27 +211,8 @@ public static partial class Scene
 	/// <summary>The help: four pages side by side, a page number, Back, Next and Close.</summary>
 	static GameObject MineHelp()
 	{
-		GUIMineSweeperHelpPanel panel = MinePanel<GUIMineSweeperHelpPanel>("GUIMineSweeperHelpPanel", null, 0, 0, -930);
-		panel.Background = MineDim(panel.transform);
-		panel.Foreground = B.Go("Foreground", panel.transform, 0, 0, -1);
-		Transform fore = panel.Foreground.transform;
-		panel.Pages = B.Go("Pages", fore);
-		for (int i = 0; i < 4; i++) B.Sprite("Page" + (i + 1), panel.Pages.transform, i * panel.PageWidth, 0);
-		panel.PageNumber = B.Label("PageNumber", fore, 0, -250, "1/4");
-		panel.Back = B.Button("Back", fore, -150, -250).GetComponent<exSprite>();
-		panel.Next = B.Button("Next", fore, 150, -250).GetComponent<exSprite>();
-		B.Button("Close", fore, 190, 300);
-		B.Layer(panel.gameObject, B.GUI);
+		GUIMineSweeperHelpPanel panel = B.Panel<GUIMineSweeperHelpPanel>("GUIMineSweeperHelpPanel", null, 0, 0, -930);
+		B.HelpPages(panel, panel.PageWidth, out panel.Pages, out panel.PageNumber, out panel.Back, out panel.Next);
 		return panel.gameObject;
-	}
-
-	/// <summary>The star that carries a result's points to the face: the score and two particle emitters.</summary>
-	static GameObject MineRewardStar()
-	{
-		RewardStar star = B.Go<RewardStar>("RewardStar");
-		star.Score = B.Label("Score", star.transform, 0, 0);
-		star.particle1 = B.Go<ParticleEmitter>("Particle1", star.transform);
-		star.particle2 = B.Go<ParticleEmitter>("Particle2", star.transform);
-		return star.gameObject;
 	}
 }

@@ -2,7 +2,7 @@
 // prefab of 52 faces, the stock "Seed", the waste "SeedFace", columns "Field1".."Field7", foundations
 // "Stack1".."Stack4", the face with its counters and buttons, the four result panels, the rule panel and its help,
 // the clear mark, and a GUIPanelManager that hands the rule panel to the room's), Prefab/SoritarieTutorial,
-// Prefab/GUISolitarieHelpPanel and Prefab/RewardStar (when no other part gave it).
+// Prefab/GUISolitarieHelpPanel.
 // Table layout (480 x 800 screen): counters at y 365, foundations x -183..0 and the stock at x 183 on y 280, the
 // waste between them, seven columns 61 apart from x -183 on y 180, the face's buttons at y -311 (-391 without ads).
 using UnityEngine;
@@ -14,22 +14,6 @@ public static partial class Scene
 		Host.RegisterAsset("Prefab/Solitaire", SolitairePrefab());
 		Host.RegisterAsset("Prefab/SoritarieTutorial", SolTutorial());
 		Host.RegisterAsset("Prefab/GUISolitarieHelpPanel", SolHelp());
-		if (Resources.Load("Prefab/RewardStar") == null) Host.RegisterAsset("Prefab/RewardStar", SolRewardStar());
-	}
-
-	static T SolPanel<T>(string name, Transform parent, float z) where T : GUIPanel
-	{
-		T panel = B.Go<T>(name, parent, 0, 0, z);
-		panel.GUILayerMask = B.GUIMask;
-		return panel;
-	}
-
-	/// <summary>A full-screen blank sprite that keeps taps from what lies behind.</summary>
-	static exSprite SolDim(Transform parent)
-	{
-		exSprite dim = B.Sprite("Background", parent, 0, 0);
-		B.Box(dim.gameObject, 480, 800);
-		return dim;
 	}
 
 	/// <summary>A card: a 56 x 80 box on the default layer (only the CardGenerator's own raycast sees it), "Body"
@@ -76,7 +60,7 @@ public static partial class Scene
 
 		// The face, in front of the table: the counters on top, the menu of buttons below (CardGenerator.Start puts
 		// the menu at y -471, or -551 without ads).
-		GUISolitaireFace face = SolPanel<GUISolitaireFace>("SolitaireFace", root.transform, -300);
+		GUISolitaireFace face = B.Panel<GUISolitaireFace>("SolitaireFace", root.transform, 0, 0, -300);
 		cg.Face = face;
 		Transform top = B.Go("Counters", face.transform, 0, 365).transform;
 		cg.Score = B.Label("Score", top, -170, 0, "0");
@@ -114,7 +98,7 @@ public static partial class Scene
 	/// and bonus rows), the points on their background, the double-point mark and ResultRoom.</summary>
 	static GUISolitaireResultPanel SolResult(string name, Transform parent, CardGenerator cg)
 	{
-		GUISolitaireResultPanel panel = SolPanel<GUISolitaireResultPanel>(name, parent, -500);
+		GUISolitaireResultPanel panel = B.Panel<GUISolitaireResultPanel>(name, parent, 0, 0, -500);
 		panel.CardGenerator = cg;
 		B.Button("Background", panel.transform, 0, 0, 480, 800, 0);
 		string[] rows = { "GameTime", "CardDrop", "Hint", "Bonus", "Total" };
@@ -138,9 +122,9 @@ public static partial class Scene
 	/// marker (Rule1, Rule2) that the code moves to the chosen row; Help and Close. Its help is a sibling panel.</summary>
 	static GUISolitaireRulePanel SolRule(Transform parent)
 	{
-		GUISolitaireRulePanel rule = SolPanel<GUISolitaireRulePanel>("SolitaireRulePanel", parent, -600);
+		GUISolitaireRulePanel rule = B.Panel<GUISolitaireRulePanel>("SolitaireRulePanel", parent, 0, 0, -600);
 		rule.DeactiveOnHide = true;
-		rule.Background = SolDim(rule.transform);
+		rule.Background = B.Dim(rule.transform);
 		rule.Foreground = B.Go("Foreground", rule.transform, 0, 0, -1);
 		Transform fore = rule.Foreground.transform;
 		rule.ResetWinding = B.Button("ResetWinding", fore, 0, 150, 200, 50).transform;
@@ -151,8 +135,8 @@ public static partial class Scene
 		rule.Rule2 = B.Sprite("Rule2", fore, -150, 3).transform;
 		B.Button("Help", fore, 150, 250);
 		B.Button("Close", fore, 190, 320);
-		GUISolitaireNewGameHelpPanel help = SolPanel<GUISolitaireNewGameHelpPanel>("SolitaireNewGameHelp", parent, -700);
-		help.Background = SolDim(help.transform);
+		GUISolitaireNewGameHelpPanel help = B.Panel<GUISolitaireNewGameHelpPanel>("SolitaireNewGameHelp", parent, 0, 0, -700);
+		help.Background = B.Dim(help.transform);
 		help.Foreground = B.Go("Foreground", help.transform, 0, 0, -1);
 		B.Label("RuleHelp", help.Foreground.transform, 0, 100, "Winding deals are easier; draw three is harder.");
 		B.Button("Close", help.Foreground.transform, 190, 320);
@@ -163,7 +147,7 @@ public static partial class Scene
 	/// <summary>The first-time tutorial: a message in its border, a finger and the button that goes Next, then Start.</summary>
 	static GameObject SolTutorial()
 	{
-		GUISolitaireTutoPanel panel = SolPanel<GUISolitaireTutoPanel>("SoritarieTutorial", null, -800);
+		GUISolitaireTutoPanel panel = B.Panel<GUISolitaireTutoPanel>("SoritarieTutorial", null, 0, 0, -800);
 		B.Box(panel.gameObject, 480, 800);
 		panel.Border = B.Go<exSpriteBorder>("Border", panel.transform, 0, 250, -1);
 		panel.BorderText = B.Label("BorderText", panel.Border.transform, 0, 40);
@@ -179,27 +163,8 @@ public static partial class Scene
 	/// <summary>The help: four pages side by side, a page number, Back, Next and Close.</summary>
 	static GameObject SolHelp()
 	{
-		GUISolitaireHelpPanel panel = SolPanel<GUISolitaireHelpPanel>("GUISolitarieHelpPanel", null, -930);
-		panel.Background = SolDim(panel.transform);
-		panel.Foreground = B.Go("Foreground", panel.transform, 0, 0, -1);
-		Transform fore = panel.Foreground.transform;
-		panel.Pages = B.Go("Pages", fore);
-		for (int i = 0; i < 4; i++) B.Sprite("Page" + (i + 1), panel.Pages.transform, i * panel.PageWidth, 0);
-		panel.PageNumber = B.Label("PageNumber", fore, 0, -250, "1/4");
-		panel.Back = B.Button("Back", fore, -150, -250).GetComponent<exSprite>();
-		panel.Next = B.Button("Next", fore, 150, -250).GetComponent<exSprite>();
-		B.Button("Close", fore, 190, 300);
-		B.Layer(panel.gameObject, B.GUI);
+		GUISolitaireHelpPanel panel = B.Panel<GUISolitaireHelpPanel>("GUISolitarieHelpPanel", null, 0, 0, -930);
+		B.HelpPages(panel, panel.PageWidth, out panel.Pages, out panel.PageNumber, out panel.Back, out panel.Next);
 		return panel.gameObject;
-	}
-
-	/// <summary>The star that carries a result's points to the face: the score and two particle emitters.</summary>
-	static GameObject SolRewardStar()
-	{
-		RewardStar star = B.Go<RewardStar>("RewardStar");
-		star.Score = B.Label("Score", star.transform, 0, 0);
-		star.particle1 = B.Go<ParticleEmitter>("Particle1", star.transform);
-		star.particle2 = B.Go<ParticleEmitter>("Particle2", star.transform);
-		return star.gameObject;
 	}
 }
