@@ -57,7 +57,7 @@ namespace Tests
 				player.Wait(1.5f);
 				Assert.Equal("Drag the toy onto the cat to play.", Player.Text("Message"));
 				CatController cat = CatGenerator.sInstance.CatList[0];
-				for (int i = 0; i < 60 && GUIMainTutoPanel.sInstance.StateIndex == 4; i++)
+				for (int i = 0; i < 120 && GUIMainTutoPanel.sInstance.StateIndex == 4; i++)
 				{
 					player.Wait(0.5f);
 					if (cat.IsPlaying || cat.IsJumping) continue;

@@ -28,17 +28,26 @@ namespace Tests
 		{
 			Player player = Play.Start();
 			var seen = new HashSet<string>();
-			bool left = false;
+			var stay = new Dictionary<CatController, int>();
+			bool left = false, furniture = false;
 			List<CatController> before = new List<CatController>(CatGenerator.sInstance.CatList);
 			for (int i = 0; i < 120; i++)
 			{
 				player.Wait(5);
 				foreach (CatController cat in before) if (cat == null) left = true;
 				before = new List<CatController>(CatGenerator.sInstance.CatList);
-				foreach (CatController cat in before) seen.Add(cat.name);
+				foreach (CatController cat in before)
+				{
+					seen.Add(cat.name);
+					stay[cat] = stay.ContainsKey(cat) ? stay[cat] + 5 : 0;
+					furniture |= cat.IsTower || cat.IsChair || cat.IsBed;
+				}
 			}
 			Assert.True(left);
 			Assert.True(seen.Count >= 2);
+			// looping walk, sleep and lie clips: a visit lasts minutes and reaches the furniture
+			Assert.Contains(stay.Values, s => s >= 120);
+			Assert.True(furniture);
 			foreach (string name in seen) Assert.StartsWith("Cat_01_", name);
 			Assert.True(PlayerController.sInstance.CatHistoryList.Count >= 2);
 		}

@@ -78,12 +78,17 @@ public static partial class Scene
 		return ids;
 	}
 
+	/// <summary>The cat's clips that loop until CatController stops them or its wait runs out.</summary>
+	static readonly string[] sLoopingClips = { "walk", "sleep", "lie_sideface", "lie_frontface", "sit_sideface" };
+
 	/// <summary>A cat prefab: the bone animation, its controller and a blank renderer.</summary>
 	static GameObject Cat(string id)
 	{
 		GameObject go = B.Go(id);
 		go.AddComponent<MeshRenderer>();
-		go.AddComponent<BoneAnimation>();
+		BoneAnimation bones = go.AddComponent<BoneAnimation>();
+		foreach (string clip in sLoopingClips)
+			bones.clipLengths.Add(new BoneAnimation.ClipLength { name = clip, loop = true });
 		CatController cat = go.AddComponent<CatController>();
 		for (int i = 0; i < 8; i++) cat.textureSearchReplaceList.Add(new TextureSearchReplace());
 		cat.partColors = new CatBodyPatternDef[0];
@@ -99,6 +104,15 @@ public static partial class Scene
 		return path;
 	}
 
+	/// <summary>A piece of furniture: a cat that bumps it sits (CatController.OnTriggerEnter).</summary>
+	static GameObject Furniture(string name, Transform room, float x, float y)
+	{
+		GameObject go = B.Go(name, room, x, y, 0);
+		go.tag = "RoomObject";
+		B.Box(go, 120, 120);
+		return go;
+	}
+
 	/// <summary>A room: its background, three pieces of furniture and the cats' paths.</summary>
 	static GameObject Room(string name)
 	{
@@ -108,9 +122,9 @@ public static partial class Scene
 		B.Go("ItemRug", room.BackGroundBase.transform, 0, -100, 0);
 		room.BackGroundOut = B.Go("BackGroundOut", go.transform, 0, 0, 200);
 		room.RoomItemList = new GameObject[] {
-			B.Go("ItemTower", go.transform, -150, 150, 0),
-			B.Go("ItemChair", go.transform, 150, 50, 0),
-			B.Go("ItemBed", go.transform, 0, -150, 0) };
+			Furniture("ItemTower", go.transform, -150, 150),
+			Furniture("ItemChair", go.transform, 150, 50),
+			Furniture("ItemBed", go.transform, 0, -150) };
 		Transform t = go.transform;
 		room.PathTower = Path(t, "PathTower", -100, 0, -150, 200);
 		room.PathTowerOut = Path(t, "PathTowerOut", -150, 200, -100, 0);

@@ -1,5 +1,6 @@
 // Stand-in for the SmoothMoves bone-animation plug-in: BoneAnimation plays a clip by name for its length (one
-// second unless the scene gives another) and raises the clip's user trigger halfway; bones are not drawn.
+// second unless the scene gives another; a looping clip until stopped) and raises the clip's user trigger
+// halfway; bones are not drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,19 +26,20 @@ namespace SmoothMoves
 
 	public class BoneAnimation : MonoBehaviour
 	{
-		/// <summary>A clip length the scene sets; clips not listed last one second.</summary>
+		/// <summary>A clip length the scene sets, and whether it loops; clips not listed last one second.</summary>
 		[Serializable]
 		public class ClipLength
 		{
 			public string name;
 			public float length = 1f;
+			public bool loop;
 		}
 
 		public List<ClipLength> clipLengths = new List<ClipLength>();
 
 		string current;
 		float elapsed, length;
-		bool triggered;
+		bool triggered, loop;
 		UserTriggerDelegate triggers;
 
 		public bool isPlaying { get { return current != null; } }
@@ -49,6 +51,7 @@ namespace SmoothMoves
 			ClipLength c = clipLengths.Find(x => x.name == name);
 			current = name;
 			length = c != null ? c.length : 1f;
+			loop = c != null && c.loop;
 			elapsed = 0;
 			triggered = false;
 		}
@@ -73,7 +76,9 @@ namespace SmoothMoves
 				triggered = true;
 				if (triggers != null) triggers(new UserTriggerEvent { animationName = name });
 			}
-			if (current == name && elapsed >= length) current = null;
+			if (current != name || elapsed < length) return;
+			if (loop) { elapsed -= length; triggered = false; }
+			else current = null;
 		}
 	}
 }
