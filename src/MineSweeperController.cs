@@ -262,17 +262,17 @@ public class MineSweeperController : MonoBehaviour
 		Vector3 inputPosition = Input.mousePosition;
 		if (Input.GetMouseButtonDown(0))
 		{
-			mMousePressed = true;
+			mMousePressed = ViewRect.Contains(Camera.mainCamera.ScreenToWorldPoint(inputPosition) - transform.position);
 			mDragging = false;
 			mHoldDone = false;
 			mPressTime = Time.time;
 			mPressPosition = inputPosition;
 			mTouchBlock = BlockAt(inputPosition);
 		}
-		else if (mMousePressed && Input.GetMouseButton(0) && mTouchBlock != null)
+		else if (mMousePressed && Input.GetMouseButton(0))
 		{
-			// Moving past DragLength turns the press into a drag; holding still for HoldTime flags
-			// or unflags the block once.
+			// A press inside ViewRect, on a block or not, turns into a drag past DragLength; holding
+			// still on a block for HoldTime flags or unflags it once.
 			if (!mDragging && !mHoldDone && (inputPosition - mPressPosition).magnitude > DragLength)
 			{
 				mDragging = true;
@@ -281,7 +281,7 @@ public class MineSweeperController : MonoBehaviour
 			{
 				ScrollBoard(inputPosition - mLastPosition);
 			}
-			else if (!mHoldDone && Time.time - mPressTime >= HoldTime)
+			else if (!mHoldDone && mTouchBlock != null && Time.time - mPressTime >= HoldTime)
 			{
 				mHoldDone = true;
 				mTouchBlock.SetFlag(!mTouchBlock.IsFlagged, true, mTouchBlock.transform.position.x - transform.position.x);

@@ -86,7 +86,7 @@ namespace Tests
 			Assert.Equal("00:00:03", Player.Text("Time"));
 
 			Vector3 board = Ms.Board.localPosition, frame = Ms.Map.Frame.transform.localPosition;
-			Vector3 p = Player.ScreenOf(Blocks().First(b => !b.IsOpened && !b.IsFlagged && b.Index % 12 < 8 && b.Index / 12 < 8).gameObject);
+			Vector3 p = Player.ScreenOf(zero.gameObject);   // a drag may start on an opened block
 			player.Press(p.x, p.y);
 			for (int i = 1; i <= 10; i++) player.Move(p.x - 30 * i, p.y + 30 * i);
 			player.Release();
