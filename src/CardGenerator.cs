@@ -231,7 +231,7 @@ public class CardGenerator : MonoBehaviour
 		string type = PlayerPrefs.GetInt("SolitaireRandom", 0) == 1 ? "Reset" : "ResetWinding";
 		Debug.Log(type);
 		// With double-point tickets in hand the deal waits for the ticket dialog; answering Yes
-		// spends one ticket and saves the player before dealing.
+		// spends one ticket and saves the player before dealing. Without one the game is not doubled.
 		if (PlayerController.sInstance.DoublePoint > 0)
 		{
 			var panel = GUIPanelManager.GetPanel("GUIRoomFacePanel").GetComponent<GUIRoomFacePanel>();
@@ -260,6 +260,7 @@ public class CardGenerator : MonoBehaviour
 		}
 		else
 		{
+			DoublePoint = false;
 			switch (type)
 			{
 			case "Reset":

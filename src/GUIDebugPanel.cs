@@ -76,7 +76,7 @@ public class GUIDebugPanel : GUIPanel
 			
 			
 			PlayerPrefs.DeleteKey( "SolitarieTutorial" );
-			PlayerPrefs.DeleteKey( "SolitarieSave" );
+			PlayerPrefs.DeleteKey( "SolitaireSave" );
 			
 		}
 		if(iTransform.name == "WHEREISMINE")

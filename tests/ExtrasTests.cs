@@ -135,11 +135,13 @@ namespace Tests
 			PlayerController save = PlayerController.sInstance;
 			player.Wait(2);
 			int cats = CatGenerator.sInstance.CatList.Count;
+			PlayerPrefs.SetInt("SolitaireSave", 1);
 			foreach (string button in new[] { "COIN", "POINT", "CAT_NEW", "MATATABI", "DOUBLE_POINT", "ALL_CAT", "REMOVEADS", "SORITARIETUTO" })
 				player.Tap(button);
 			Assert.Equal(new[] { 110, 10000, cats + 1, 1, 1 }, new[] { save.GetCoin(), save.Point, CatGenerator.sInstance.CatList.Count, save.ItemCount[4], save.DoublePoint });
 			Assert.True(save.EngagedList.All(e => e) && save.IsAdsremoved);
 			Assert.Equal(-1, PlayerPrefs.GetInt("SolitarieTutorial", -1));
+			Assert.Equal(-1, PlayerPrefs.GetInt("SolitaireSave", -1));
 			player.Tap("MineSweeper");
 			player.Tap("Yes");
 			player.Wait(1);

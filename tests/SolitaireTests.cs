@@ -191,7 +191,7 @@ namespace Tests
 			Assert.NotEqual("00:00:00", Player.Text("Clocking"));
 			DoubleTap(player, "D2");
 			player.Tap("Hint");
-			Assert.Equal("No hints left.", Player.Text("Message"));
+			Assert.Equal("There is no move to hint.", Player.Text("Message"));
 			player.Tap("Ok");
 			player.Tap("Hint");
 			player.Tap("Ok");
@@ -248,6 +248,7 @@ namespace Tests
 			player.Tap("ResultRoom");
 			player.Wait(4);
 			Assert.Equal(24, InStock());
+			Assert.False(Game.DoublePoint);   // no ticket left: this deal is not doubled
 			Assert.Equal("0", Player.Text("Score"));
 			player.Back();
 			Assert.Equal("Quit this game?", Player.Text("Message"));
