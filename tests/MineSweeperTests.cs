@@ -59,7 +59,7 @@ namespace Tests
 			player.Tap("Next1");
 			player.Tap("Start");
 			Assert.Equal(1, PlayerPrefs.GetInt("MineSweeperTutorial", 0));
-			Assert.Contains("[Baby]\n[Easy]\n[Normal]\n[Hard]\n[Monster]", player.Screen());
+			Assert.All(new[] { "[Baby]", "[Easy]", "[Normal]", "[Hard]", "[Monster]" }, level => Assert.Contains(level, player.Screen()));
 			player.Tap("Room");
 			player.Tap("Yes");
 			player.Wait(1);

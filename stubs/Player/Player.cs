@@ -111,7 +111,10 @@ public class Player
 	public void Resume() { Host.Broadcast("OnApplicationPause", false); Host.Step(Frame); }
 	public void Quit() { Host.Broadcast("OnApplicationQuit"); Quitted = true; }
 
-	/// <summary>What would be seen: each active object showing text, and each tappable object.</summary>
+	/// <summary>What would be seen: each active object showing text; each tappable object with a screen point where a
+	/// press reaches it (or its centre and "covered") and its active parts that the scene tags "Screen"; each other
+	/// active object tagged "Screen" with its screen point, its sprite's frame (from 1) when its clip has several and
+	/// its x-scale as a fill when that is not 1.</summary>
 	public string Screen()
 	{
 		var sb = new StringBuilder();
@@ -121,10 +124,63 @@ public class Player
 			exSpriteFont font = go.GetComponent<exSpriteFont>();
 			if (font != null && font.enabled && !string.IsNullOrEmpty(font.text))
 				sb.Append(go.name).Append(": ").Append(font.text.Replace("\n", " / ")).Append('\n');
-			if (go.collider != null && go.collider.enabled)
-				sb.Append('[').Append(go.name).Append("]\n");
+			if (Tappable(go))
+			{
+				sb.Append('[').Append(go.name).Append("] ").Append(PressPoint(go));
+				foreach (Transform part in go.GetComponentsInChildren<Transform>())
+					if (part.gameObject != go && part.tag == "Screen") sb.Append(' ').Append(part.name);
+				sb.Append('\n');
+			}
+			else if (go.tag == "Screen" && !UnderTappable(go))
+			{
+				sb.Append('(').Append(go.name).Append(") ").Append(XY(Camera.main.WorldToScreenPoint(go.transform.position)));
+				exSprite sprite = go.GetComponent<exSprite>();
+				exSpriteAnimation anim = go.GetComponent<exSpriteAnimation>();
+				if (sprite != null && anim != null && anim.defaultAnimation != null && anim.defaultAnimation.frameInfos.Count > 1)
+					sb.Append(" #").Append(sprite.index + 1);
+				if (go.transform.localScale.x != 1) sb.Append(' ').Append(Math.Round(go.transform.localScale.x * 100)).Append('%');
+				sb.Append('\n');
+			}
 		}
 		return sb.ToString();
+	}
+
+	static bool Tappable(GameObject go) { return go.collider != null && go.collider.enabled; }
+
+	static bool UnderTappable(GameObject go)
+	{
+		for (Transform t = go.transform.parent; t != null; t = t.parent)
+			if (t.gameObject.active && Tappable(t.gameObject)) return true;
+		return false;
+	}
+
+	static string XY(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", p.x, p.y); }
+
+	/// <summary>The collider's centre when a press there reaches it, else the first such point of a 16 x 16 grid
+	/// over it, row by row from the top, each row from its middle out.</summary>
+	static string PressPoint(GameObject go)
+	{
+		Vector3 c = ScreenOf(go);
+		if (Reaches(go, c.x, c.y)) return XY(c);
+		Vector3 s = go.transform.lossyScale;
+		BoxCollider box = go.collider as BoxCollider;
+		SphereCollider sphere = go.collider as SphereCollider;
+		float r = sphere != null ? sphere.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) : 0;
+		float w = box != null ? Math.Abs(box.size.x * s.x) : 2 * r, h = box != null ? Math.Abs(box.size.y * s.y) : 2 * r;
+		for (int j = 0; j < 16; j++)
+			for (int k = 0; k < 16; k++)
+			{
+				int i = k % 2 == 0 ? 8 + k / 2 : 7 - k / 2;
+				float x = c.x - w / 2 + w * (i + 0.5f) / 16, y = c.y + h / 2 - h * (j + 0.5f) / 16;
+				if (Reaches(go, x, y)) return XY(new Vector3(x, y, 0));
+			}
+		return XY(c) + " covered";
+	}
+
+	static bool Reaches(GameObject go, float x, float y)
+	{
+		RaycastHit hit;
+		return Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(x, y, 0)), out hit) && hit.collider == go.collider;
 	}
 
 	/// <summary>The text of the first active label of that name, or null.</summary>

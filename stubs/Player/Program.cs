@@ -22,6 +22,7 @@ public static class Program
 			try { Console.Write(player.Run(line)); }
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
+		if (!player.Quitted && !UnityEngine.Host.QuitRequested) player.Quit();   // end of input quits as quit does
 		return 0;
 	}
 }

@@ -314,6 +314,7 @@ public static partial class Scene
 		face.HonorBackground = B.Sprite("HonorBackground", top, 120, 0, 10);
 		face.TextHonor = B.Label("TextHonor", face.HonorBackground.transform, 0, 0);
 		face.CollectionGauge = B.Go("CollectionGauge", top, 120, -30);
+		face.CollectionGauge.tag = "Screen";
 		// The game buttons sit where GameManager puts them back after a game (local y -58 and -60).
 		Transform bottom = B.Go("BottomGroup", go.transform, 0, -302).transform;
 		face.BottomGroup = bottom.gameObject;

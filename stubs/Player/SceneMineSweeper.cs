@@ -38,12 +38,13 @@ public static partial class Scene
 		MineSweeperBlock block = B.Go<MineSweeperBlock>("Block");
 		block.gameObject.AddComponent<exSprite>();
 		B.Box(block.gameObject, 56, 56);
-		B.Sprite("Number", block.transform, 0, 0, 8);
+		B.Sprite("Number", block.transform, 0, 0, 8).tag = "Screen";
 		exSpriteAnimation flag = B.Go<exSpriteAnimation>("Flag");
 		flag.animations.Add(MineClip("Flag", 2));
-		B.Sprite("Wrong", flag.transform);
+		B.Sprite("Wrong", flag.transform).tag = flag.tag = "Screen";
 		block.PrefabFlag = flag.gameObject;
 		exSpriteAnimation mouse = B.Go<exSpriteAnimation>("Mouse");
+		mouse.tag = "Screen";
 		mouse.gameObject.AddComponent<exSprite>();
 		mouse.gameObject.AddComponent<Mouse>();
 		mouse.animations.Add(MineClip("MouseOut", 4));

@@ -268,6 +268,7 @@ public static partial class Scene
 			panel.TextCatName = B.Label("TextCatName", fg, 0, 280);
 			panel.Stars = new GameObject[5];
 			for (int i = 0; i < 5; i++) panel.Stars[i] = B.Sprite("Star" + (i + 1), fg, -100 + 50 * i, 230).gameObject;
+			foreach (GameObject star in panel.Stars) star.tag = "Screen";
 			panel.Locator = B.Go("Locator", fg, 0, 0);
 			panel.TextCatDescription = B.Label("TextCatDescription", fg, 0, -200);
 			B.Button("Call", fg, 0, -300);

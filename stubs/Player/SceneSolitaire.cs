@@ -27,6 +27,7 @@ public static partial class Scene
 		B.Anim(card.Body.AddComponent<Animation>(), "AnimateRotationCard", 0.4f);
 		card.Face = B.Sprite("Face", card.Body.transform, 0, 0, 52);
 		card.Back = B.Sprite("Back", card.Body.transform);
+		card.Face.tag = card.Back.tag = "Screen";
 		card.Shadow = B.Sprite("Shadow", card.transform);
 		card.Shadow.transform.localPosition = new Vector3(5, -5, 2);
 		return card.gameObject;
@@ -37,6 +38,7 @@ public static partial class Scene
 		CardCollection pile = B.Go<CardCollection>(name, cg.transform, x, y);
 		pile.CardGenerator = cg;
 		pile.Type = type;
+		pile.tag = "Screen";
 		return pile;
 	}
 

@@ -42,7 +42,7 @@ namespace UnityEngine
 			set
 			{
 				file = value; prefs = new Dictionary<string, object>();
-				if (file == null || !System.IO.File.Exists(file)) return;
+				if (file == null || !System.IO.File.Exists(file) || new System.IO.FileInfo(file).Length == 0) return;
 				var d = JsonSerializer.Deserialize<Dictionary<string, string[]>>(System.IO.File.ReadAllText(file));
 				foreach (var kv in d)
 					prefs[kv.Key] = kv.Value[0] == "i" ? int.Parse(kv.Value[1]) : kv.Value[0] == "f" ? float.Parse(kv.Value[1], System.Globalization.CultureInfo.InvariantCulture) : (object)kv.Value[1];
