@@ -325,14 +325,14 @@ public static partial class Scene
 		B.Button("Room", bottom, 180, -58);
 		face.CollectionNew = B.Go("CollectionNew", bottom, 90, -28);
 		face.ItemIcon = B.Go("ItemIcon", bottom, 0, -28);
-		B.Button("Menu", go.transform, 190, 300);
+		B.Button("Menu", go.transform, 190, -290);   // low, where a press places no item (as the other face buttons)
 		face.UseCoin = CoinDialog(gui);
 		face.UseTicket = TicketDialog(gui);
 		return face;
 	}
 
 	/// <summary>The dialog parts that GUIDialog and its kinds share: a full-screen panel, message and buttons.</summary>
-	static T Dialog<T>(string name, Transform parent) where T : GUIDialog
+	static T Dialog<T>(string name, Transform parent, bool ok = true) where T : GUIDialog
 	{
 		GameObject go = B.Go(name, parent, 0, 0, -900);
 		B.Box(go, 480, 800);
@@ -341,7 +341,7 @@ public static partial class Scene
 		dialog.Message = B.Label("Message", go.transform, 0, 40);
 		dialog.ButtonYes = B.Button("Yes", go.transform, -80, -60);
 		dialog.ButtonNo = B.Button("No", go.transform, 80, -60);
-		dialog.ButtonOk = B.Button("Ok", go.transform, 0, -120);
+		if (ok) dialog.ButtonOk = B.Button("Ok", go.transform, 0, -120);
 		return dialog;
 	}
 
@@ -360,7 +360,8 @@ public static partial class Scene
 
 	static TicketRequestDialog TicketDialog(Transform gui)
 	{
-		TicketRequestDialog dialog = Dialog<TicketRequestDialog>("TicketRequestDialog", gui);
+		TicketRequestDialog dialog = Dialog<TicketRequestDialog>("TicketRequestDialog", gui, false);   // answers Yes or No
+		dialog.Message.gameObject.AddComponent<TextImporter>().StringID = "USE_TICKET";
 		dialog.From = B.Label("From", dialog.transform, -60, -10);
 		dialog.To = B.Label("To", dialog.transform, 60, -10);
 		B.Layer(dialog.gameObject, B.GUI);

@@ -17,7 +17,7 @@ public static partial class Scene
 	static partial void ExtraScene(Player player, Transform gui)
 	{
 		B.Go<TaskExecutor>("TaskExecutor");
-		DebugPanelObject(gui).gameObject.SetActiveRecursively(player.DebugPanel);
+		DebugPanelObject().gameObject.SetActiveRecursively(player.DebugPanel);
 	}
 
 	static iTweenParameter TweenParam(string key, ParameterType type, string value)
@@ -160,17 +160,17 @@ public static partial class Scene
 		return go;
 	}
 
-	/// <summary>The debug panel: a button for each thing GUIDebugPanel does.</summary>
-	static GUIDebugPanel DebugPanelObject(Transform gui)
+	/// <summary>The debug panel: a button for each thing GUIDebugPanel does, in a row along the top edge (above every
+	/// other button, board, card and pile). Outside GUIGroupManage, so that the room's items still take input.</summary>
+	static GUIDebugPanel DebugPanelObject()
 	{
-		GameObject go = B.Go("GUIDebugPanel", gui, 0, 0, -600);
+		GameObject go = B.Go("GUIDebugPanel", null, 0, 0, -600);
 		GUIDebugPanel panel = go.AddComponent<GUIDebugPanel>();
 		panel.GUILayerMask = B.GUIMask;
-		B.Button("Close", go.transform, 0, 305, 80, 40);
 		string[] names = { "COIN", "POINT", "CAT_NEW", "MATATABI", "DOUBLE_POINT", "INIT", "ALL_CAT", "TIME_1", "TIME_2",
-			"TIME_10", "REMOVEADS", "MINESWEEPERTUTO", "SORITARIETUTO", "WHEREISMINE", "NEKONOHI", "ENDING" };
+			"TIME_10", "REMOVEADS", "MINESWEEPERTUTO", "SORITARIETUTO", "WHEREISMINE", "NEKONOHI", "ENDING", "Close" };
 		for (int i = 0; i < names.Length; i++)
-			B.Button(names[i], go.transform, -195 + 78 * (i % 6), 245 - 60 * (i / 6), 72, 46);   // above the games' boards
+			B.Button(names[i], go.transform, -224 + 28 * i, 383, 26, 30);
 		B.Layer(go, B.GUI);
 		return panel;
 	}
