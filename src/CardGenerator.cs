@@ -408,14 +408,17 @@ public class CardGenerator : MonoBehaviour
 		Vector3 inputPosition;
 		// Touch and mouse input are folded into one TouchPhase value; Canceled stands for "no
 		// event this frame" and becomes Stationary while a press is held, which drives dragging.
+		// A moving touch drags as Stationary does, and a canceled touch ends as a release.
 		TouchPhase phase = TouchPhase.Canceled;
 		if (Input.touchCount > 0)
 		{
 			inputPosition = Input.GetTouch(0).position;
 			phase = Input.GetTouch(0).phase;
 			mTouchPressed = true;
-			if (phase == TouchPhase.Canceled && mTouchPressed)
+			if (phase == TouchPhase.Moved)
 				phase = TouchPhase.Stationary;
+			else if (phase == TouchPhase.Canceled)
+				phase = TouchPhase.Ended;
 		}
 		else
 		{
@@ -451,10 +454,7 @@ public class CardGenerator : MonoBehaviour
 				if (hit.collider.name == "Seed")
 				{
 					LoopSeeds();
-					if (phase == TouchPhase.Ended)
-					{
-						SoundController.PlaySE(SEClips.CARD_FLIP);
-					}
+					SoundController.PlaySE(SEClips.CARD_FLIP);
 				}
 				else
 				{
@@ -905,7 +905,7 @@ public class CardGenerator : MonoBehaviour
 		
 		int score = hintPoint + GlobalPoint + drop;
 		AddScore(mHintCount * SolitairaScroe.Hint, false);
-		AddScore(score, false);
+		AddScore(GlobalPoint + drop, false);
 		// Division happens before the double-point multiplier, then a flat 200 is added. With
 		// score 5000 and PointRate 100: 5000/100 = 50, x2 = 100, +200 = 300.
 		int gold = score / SolitairaScroe.PointRate * (DoublePoint ? 2 : 1) + 200;

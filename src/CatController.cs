@@ -286,7 +286,8 @@ public class CatController : TextureFunctionMonoBehaviour {
 		}
 
 		Alertness = Alertness - 1;
-		if (Alertness>0) {
+		// While another cat is coming in, Outgoing would not start, so the cat walks on.
+		if (Alertness>0 || CatGenerator.sInstance.CatList.Exists(aCat => aCat.SM_ActionName == "Incoming")) {
 
 			aTarget.y = Mathf.Clamp(aTarget.y, RoomController.sInstance.MinYPosition, RoomController.sInstance.MaxYPosition);
 
@@ -420,7 +421,6 @@ public class CatController : TextureFunctionMonoBehaviour {
 	public bool ToTower() {
 		foreach (CatController aCatInstance in CatGenerator.sInstance.CatList) {
 			if (aCatInstance.IsTower) {
-				WalkAround(200);
 				return false;
 			}
 		}
@@ -445,7 +445,6 @@ public class CatController : TextureFunctionMonoBehaviour {
 	public bool ToBed() {
 		foreach (CatController aCatInstance in CatGenerator.sInstance.CatList) {
 			if (aCatInstance.IsBed) {
-				WalkAround(200);
 				return false;
 			}
 		}
@@ -857,7 +856,7 @@ public class CatController : TextureFunctionMonoBehaviour {
 			return;
 		}
 		
-		Vector3 aTarget = this.transform.position - aCatObject.transform.position;
+		Vector3 aTarget = this.transform.position + (this.transform.position - aCatObject.transform.position);
 		SM_Cancel();
 		SM_PlayBoneAnimation("walk", null);
 		SM_MoveTo("Walk", UnityEngine.Random.Range(1f,3f), aTarget);

@@ -112,7 +112,7 @@ public class CatGenerator : MonoBehaviour
 		if (CatList.Count == 0)
 		{
 			int aActiveCatIndex = GenerateCatIndex();
-			CallCat(aActiveCatIndex);
+			GenerateCat(aActiveCatIndex);
 
 			if (CatList.Count == 1)
 			{

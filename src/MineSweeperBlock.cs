@@ -36,7 +36,7 @@ public class MineSweeperBlock : MonoBehaviour {
   Index = -1;
   MineCount = 0;
   mNumber.gameObject.active = false;
-  Destroy (mFlag);
+  if (mFlag != null) Destroy (mFlag.gameObject);
   Destroy (mMouse);
   Destroy (Ana);
   collider.enabled = true;

@@ -166,6 +166,8 @@ namespace Tests
 				player.Tap("Yes");
 				Assert.Equal(8, PlayerController.sInstance.GetCoin());
 				Assert.Contains("[Baby]", player.Screen());
+				player.Tap("Baby");
+				Assert.DoesNotContain(Ms.Board.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("Flag"));
 
 				player.Tap("Help");
 				player.Wait(1);

@@ -67,6 +67,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACatWalksOnOnceStepsAwayFromAnotherAndWaitsForAnIncomingOne()
+		{
+			Player player = Play.Start();
+			player.Wait(20);
+			CatController cat = CatGenerator.sInstance.CatList[0];
+			// the tower (or the bed) is taken: one walk, one alertness less
+			for (int i = 0; i < 10; i++)
+			{
+				cat.IsTower = cat.IsBed = true;
+				cat.Alertness = 50;
+				cat.SM_Complete(i % 2 == 0 ? "LieFrontFace" : "SitSideFace");
+				Assert.True(cat.Alertness >= 49);
+			}
+			cat.IsTower = cat.IsBed = false;
+			// hit by another cat, it walks away from it
+			cat.transform.position = new Vector3(-200, -200, cat.transform.position.z);
+			GameObject other = new GameObject("Cat_other");
+			other.transform.position = new Vector3(-150, -200, 0);
+			cat.HitByOtherCat(other.transform);
+			player.Wait(2);
+			Assert.Equal(-250f, cat.transform.position.x, 0);
+			// its alertness runs out while another cat comes in: it walks on
+			CatGenerator.sInstance.CallCat(1);
+			cat.Alertness = 1;
+			cat.WalkAround(100);
+			Assert.Equal("Walk", cat.SM_ActionName);
+		}
+
+		[Fact]
 		public void CoinsRecoverAndPlayingCostsThem()
 		{
 			Player player = Play.Start(prepare: () => PlayerPrefs.SetInt("Coin1", 0));

@@ -219,6 +219,8 @@ namespace Tests
 			player.Wait(8);
 			Assert.True(Game.ResultW.gameObject.active);
 			Assert.Equal("341", Player.Text("Point"));
+			// bonus 249857 + drop 2800 + three hints 30000 + four moves home 40: the hints count once
+			Assert.Equal("282697", Player.Text("Score"));
 			Assert.Equal(0, PlayerPrefs.GetInt("SolitaireSave"));
 			player.Tap("ResultRoom");
 			player.Wait(6);
