@@ -73,6 +73,7 @@ public class CameraCapture : MonoBehaviour {
 	    // We encode our Texture2D object as a PNG file, turning it
 		// into an array of bytes
 	    byte [] bytes = screenShot.EncodeToPNG();
+	    Destroy(screenShot);
 	    // We write our array of bytes to a file on disk
 		System.IO.File.WriteAllBytes("Assets/Captured/"+filename+".png", bytes);
 	}

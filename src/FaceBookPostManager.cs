@@ -28,10 +28,12 @@ public class FaceBookPostManager : MonoBehaviour
     private IEnumerator PostImage()
     {
         yield return new WaitForSeconds(1);
+        yield return new WaitForEndOfFrame();
 
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         byte[] bytes = tex.EncodeToPNG();
+        Destroy(tex);
         string postMessage = string.Format(GameString.GetString("FACEBOOK_POSTIMAGE_MESSAGE"), PlayerController.sInstance.GetCollectionCount());
         Facebook.instance.postImage(bytes, postMessage, completionHandler);
     }

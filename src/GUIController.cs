@@ -7,7 +7,7 @@ public class GUIController : MonoBehaviour
 	private Transform mTouchStartObject;
 
 	private Vector2 mTouchStartPosition;
-	private Stack<Vector2> mTouchPositionList;
+	private Queue<Vector2> mTouchPositionList;
 	private bool mIsScrolling = false;
 	static int SCROLL_SAMPLING_RATE = 20;
 
@@ -115,6 +115,7 @@ public class GUIController : MonoBehaviour
                 }
 
                 OnButtonUp(mTouchStartObject);
+                mTouchStartObject = null;
             }
         }
 
@@ -122,10 +123,10 @@ public class GUIController : MonoBehaviour
         {
             if (mTouchPositionList == null)
             {
-                mTouchPositionList = new Stack<Vector2>();
+                mTouchPositionList = new Queue<Vector2>();
             }
             
-            if (aTouchPhase == TouchPhase.Stationary)
+            if (aTouchPhase == TouchPhase.Canceled)
 		{
 				mTouchStartPosition = Vector2.zero;
             }
@@ -172,10 +173,10 @@ public class GUIController : MonoBehaviour
                 OnScroll(aTouchPosition, aDeltaPosition);
                 mTouchStartPosition = aTouchPosition;
 
-                mTouchPositionList.Push(aDeltaPosition);
+                mTouchPositionList.Enqueue(aDeltaPosition);
                 if (mTouchPositionList.Count > SCROLL_SAMPLING_RATE)
                 {
-                    mTouchPositionList.Peek();
+                    mTouchPositionList.Dequeue();
                 }
             }
         }

@@ -42,12 +42,12 @@ public class GUIEndingController : GUIPanel
         ScreenMask.SetActiveRecursively(false);
         Logo.gameObject.transform.localScale = Vector3.zero;
         iTween.ScaleTo(Logo.gameObject, iTween.Hash("scale", Vector3.one, "time", 1.0f, "easetype", iTween.EaseType.easeInOutBack,
-                                                       "oncomplete", "TwStartFinished"));
+                                                       "oncomplete", "TwStartFinished", "oncompletetarget", gameObject));
 
         CatGenerator.ClearAllCat();
         CatGenerator.sInstance.enabled = false;
         IntervalTimespan = Time.time;
-        IsInputEnabled = true;
+        IsInputEnabled = false;
         SoundController.PlaySE(SEClips.GAME_COMPLETE);
 	}
 
@@ -83,6 +83,7 @@ public class GUIEndingController : GUIPanel
     {
         if (IsInputEnabled)
         {
+            IsInputEnabled = false;
             iTween.ScaleTo(Logo.gameObject, iTween.Hash("scale", Vector3.zero, "time", 1.0f, "easetype", iTween.EaseType.easeInOutBack));
             iTween.MoveTo(Conguratulation.gameObject, iTween.Hash("position", new Vector3(0, 200, 0), "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack));
             iTween.MoveTo(ThankYou.gameObject, iTween.Hash("position", new Vector3(0, -300, 0), "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack,

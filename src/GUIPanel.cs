@@ -49,7 +49,10 @@ public class GUIPanel : GUIController {
 		OnPreHide();
 		
 		if (Foreground == null)
+		{
 			gameObject.SetActiveRecursively(false);
+			mPanelState = GUIPanelState.STAY_HIDE;
+		}
 	}
 	
 	public void Show()
@@ -59,7 +62,7 @@ public class GUIPanel : GUIController {
 		if (Background != null)
 			Background.gameObject.active = true;
 		gameObject.SetActiveRecursively(true);
-		mPanelState = GUIPanelState.SHOW;
+		mPanelState = Foreground == null ? GUIPanelState.STAY_SHOW : GUIPanelState.SHOW;
 		OnPreShow();
 	}
 	

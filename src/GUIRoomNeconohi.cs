@@ -17,7 +17,7 @@ public class GUIRoomNeconohi : GUIPanel
         switch (random)
         {
             case 0:
-                PlayerController.sInstance.DoublePoint += 3;
+                PlayerController.sInstance.DoublePoint += 1;
                 dialog = GUIDialog.Show(null, GameString.GetString("ITEM_NAME6") + string.Format(GameString.GetString("ITEM_GETED"), "1" + GameString.GetString("TANI1")), GUIDialog.GUIDialogButton.Ok, true);
                 //ゲーム開始時の獲得ポイントアップ
                 

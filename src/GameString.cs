@@ -45,7 +45,6 @@ public class GameString : MonoBehaviour
   void Start()
   {
     sStringMap = new Hashtable();
-    sIndex = 0;
     foreach ( String item in Strings )
     {
       sStringMap[item.ID] = item.Strings[sIndex];

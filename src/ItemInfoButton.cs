@@ -20,25 +20,24 @@ public class ItemInfoButton : MonoBehaviour {
     public void UpdateContents() {
         CountShow.text = Count.ToString();
         if (GetButton != null) {
-            // The greyed frame 1 is applied only when the item is unaffordable; the collider
-            // follows affordability either way.
-            if (PlayerController.sInstance.Point < Price) {
-                exSpriteAnimClip.FrameInfo frame = GetButton.GetComponent<exSpriteAnimation>().defaultAnimation.frameInfos[1];
-                GetButton.SetSprite(frame.atlas, frame.index);
-            }
+            // The greyed frame 1 shows while the item is unaffordable, frame 0 otherwise; the
+            // collider follows affordability too.
+            exSpriteAnimClip.FrameInfo frame = GetButton.GetComponent<exSpriteAnimation>().defaultAnimation.frameInfos[PlayerController.sInstance.Point < Price ? 1 : 0];
+            GetButton.SetSprite(frame.atlas, frame.index);
             GetButton.collider.enabled = PlayerController.sInstance.Point >= Price;
         }
     }
 
     public void ShowUse() {
         iTween.Stop(transform.FindChild("Icon").gameObject);
+        transform.FindChild("Icon").localScale = Vector3.one;
         Setting = false;
         ChangeImage(0);
     }
 
     public void ShowUnuse() {
         // Pulses the icon to 1.2 times its scale in a ping-pong loop and marks Setting; ShowUse
-        // stops that tween.
+        // stops that tween and sets the icon back to scale 1.
         iTween.ScaleBy(transform.FindChild("Icon").gameObject, iTween.Hash("amount", Vector3.one * 1.2f, "time", 0.4f, "looptype", iTween.LoopType.pingPong, "easetype", iTween.EaseType.easeInOutQuad));
         Setting = true;
         ChangeImage(1);

@@ -33,12 +33,12 @@ public class LoginController : MonoBehaviour {
 	}
 	
 	void Start() {
-		// A non-empty TestDate is parsed and used in place of the server date, and Start still
+		// A non-empty TestDate is parsed and used in place of the server date; else Start
 		// fetches the date when PlayedOnce is set.
 		if (TestDate.Length > 0) {
 			ReceivedWebDate(System.DateTime.Parse(TestDate));
 		}
-		if (PlayerController.sInstance.PlayedOnce) {
+		else if (PlayerController.sInstance.PlayedOnce) {
 			GetDate();
 		}
 	}

@@ -20,7 +20,7 @@ public class SpriteFontHelper : MonoBehaviour
         {
             wrapStr += chars[i - 1];
 
-            if (i % WrapLength == 0 && i != 0)
+            if (AutoWrap && WrapLength > 0 && i % WrapLength == 0 && i != 0)
             {
                 wrapStr += "\n";
             }

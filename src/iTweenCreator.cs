@@ -22,7 +22,7 @@ public class iTweenCreator : MonoBehaviour {
 			switch(Parameters[i].Type)
 			{
 			case ParameterType.Single:
-				value = System.Convert.ToSingle(value);
+				value = System.Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
 			case ParameterType.Boolean:
@@ -39,7 +39,8 @@ public class iTweenCreator : MonoBehaviour {
 				
 			case ParameterType.Vector:
 				string[] strs = Parameters[i].Value.Split(',');
-				value = new Vector3(System.Convert.ToSingle(strs[0]), System.Convert.ToSingle(strs[1]), System.Convert.ToSingle(strs[2]));
+				System.IFormatProvider invariant = System.Globalization.CultureInfo.InvariantCulture;
+				value = new Vector3(System.Convert.ToSingle(strs[0], invariant), System.Convert.ToSingle(strs[1], invariant), System.Convert.ToSingle(strs[2], invariant));
 				
 				Debug.Log(value);
 				break;

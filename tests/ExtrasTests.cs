@@ -98,8 +98,11 @@ namespace Tests
 		{
 			Player player = Start(debug: true);
 			player.Tap("ENDING");
-			player.Wait(1.5f);
+			player.Wait(0.5f);
+			player.Tap("Logo");   // before the logo has grown in: nothing moves
+			player.Wait(1);
 			Assert.Equal("Congratulations!", Player.Text("Conguratulation"));
+			Assert.Equal(1000f, GameObject.Find("Conguratulation").transform.localPosition.y);
 			player.Tap("Logo");
 			var rooms = new List<string>();
 			var cats = new List<int[]>();
@@ -198,14 +201,18 @@ namespace Tests
 			Assert.Equal(6, confetti.OnCompleteCount);
 			Assert.All(confetti.Particles, p => Assert.True(p.transform.position.y < -500));
 
-			player = Start(returning: false);
-			// the opening: iTweenCreator pulses the start button; at OpeningStart's end AnimationCallback has the
-			// title's ClearMessage bring its letters one by one
+			// the opening: iTweenCreator pulses the start button (its "1.1" read alike on a comma-decimal device); at
+			// OpeningStart's end AnimationCallback has the title's ClearMessage bring its letters one by one
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try { player = Start(returning: false); }
+			finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 			GameObject button = GameObject.Find("GUIOpeningPanel(Clone)").transform.Find("Button").gameObject;
 			Assert.Null(button.GetComponent<iTweenCreator>());
 			Assert.Equal("Tap to start", Player.Text("Text"));
 			player.Wait(1.05f);
 			Assert.NotEqual(Vector3.one, button.transform.localScale);
+			Assert.InRange(button.transform.localScale.x, 1f, 1.1f);
 			Assert.True(GameObject.Find("Char0").active);
 			Assert.Null(GameObject.Find("Char7"));
 			player.Wait(1);

@@ -201,7 +201,7 @@ namespace Tests
 				player.Tap("Icon");
 				PlayerController p = PlayerController.sInstance;
 				var rewards = new Dictionary<string, bool> {
-					{ "Double-point ticket: you got 1 piece(s).", p.DoublePoint == 3 },
+					{ "Double-point ticket: you got 1 piece(s).", p.DoublePoint == 1 },
 					{ "Coin: you got 10 piece(s).", p.GetCoin2() == 10 },
 					{ "Silvervine: you got .", p.ItemCount[4] == 1 } };
 				Assert.True(rewards[Player.Text("Message")]);

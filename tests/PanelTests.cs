@@ -119,6 +119,16 @@ namespace Tests
 		public void ItemPanelBuysAndChoosesItems()
 		{
 			Player player = Play.Start(prepare: () => PlayerPrefs.SetInt("Point", 250));
+			// a press that leaves Item, then a release on Item of a press begun elsewhere, open nothing
+			Vector3 item = Player.ScreenOf(GameObject.Find("Item"));
+			player.Press(item.x, item.y);
+			player.Move(240, 400);
+			player.Release();
+			player.Press(240, 400);
+			player.Move(item.x, item.y);
+			player.Release();
+			player.Wait(1);
+			Assert.Null(GameObject.Find("GUIRoomItemPanel(Clone)"));
 			player.Tap("Item");
 			player.Wait(1);
 			Assert.Equal("250pt", Player.Text("HavePoint"));
@@ -129,6 +139,14 @@ namespace Tests
 			Assert.Equal("50pt", Player.Text("HavePoint"));
 			Assert.Equal("50", Player.Text("TextPoint"));
 			Assert.Throws<ArgumentException>(() => player.Tap("Get_2"));   // 100pt: greyed while short, no dialog to reach
+			// chosen, then unchosen mid-pulse: the icon is back at its own scale
+			player.Tap("Use_3");
+			player.Wait(0.2f);
+			player.Tap("Use_3");
+			Assert.Equal(Vector3.one, GameObject.Find("Use_3").transform.parent.Find("Icon").localScale);
+			player.Wait(2);
+			player.Tap("Item");
+			player.Wait(1);
 			player.Tap("Use_3");
 			player.Wait(2);
 			Assert.Equal(2, Save.SelectedItemIndex);
@@ -213,6 +231,31 @@ namespace Tests
 			Assert.Equal(4, CatGenerator.sInstance.CatList.Count);
 			Assert.Equal("There are already too many cats in the room.", Player.Text("Message"));
 			Assert.False(Play.Errors());
+		}
+
+		[Fact]
+		public void CollectionScrollsWithTheDragAndFlingsFromTheLastMoves()
+		{
+			Player player = Play.Start();
+			player.Tap("Collection");
+			player.Wait(1);
+			Transform content = ((GUIRoomCollectionPanel)GUIPanelManager.GetPanel("GUIRoomCollectionPanel")).ScrollViewContent.transform;
+			// held still before the release: no fling
+			player.Press(240, 300);
+			for (int i = 1; i <= 5; i++) player.Move(240, 300 + 40 * i);
+			for (int i = 0; i < 30; i++) player.Move(240, 500);
+			player.Release();
+			player.Wait(0.5f);
+			Assert.Equal(200f, content.localPosition.y, 0);
+			// released while moving: the content goes on the same way, never back
+			player.Press(240, 300);
+			for (int i = 1; i <= 10; i++) player.Move(240, 300 + 20 * i);
+			player.Release();
+			for (int i = 0; i < 5; i++)
+			{
+				player.Wait(Player.Frame);
+				Assert.True(content.localPosition.y > 400);
+			}
 		}
 	}
 }
