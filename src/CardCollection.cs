@@ -209,7 +209,7 @@ public class CardCollection : MonoBehaviour {
 		
 		if(Type == CollectionType.Field) {
 			if(lPearCard == null) {
-				if(card.Number == 0xD)
+				if(card.Number == 13)
 					return card;
 			}
 			else if(card.Number + 1 == lPearCard.Number && card.Tone != lPearCard.Tone) {

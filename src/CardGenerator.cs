@@ -1318,8 +1318,8 @@ public class CardGenerator : MonoBehaviour
 			// card (30 + 2*i) so later cards draw on top; start times stagger by 0.1 s.
 			Vector3[] path = new Vector3[]
 			{
-				((CardCollection)CArdMoving[i].Tag).transform.position+Vector3.back*500,
-				((CardCollection)CArdMoving[i].Tag).transform.position - new Vector3(0,0,30+i*2)
+				CArdMoving[i].Tag.transform.position+Vector3.back*500,
+				CArdMoving[i].Tag.transform.position - new Vector3(0,0,30+i*2)
 			};
 			// Only the last card's completion calls OnVictory, so victory fires once, after the
 			// final card lands.

@@ -715,7 +715,7 @@ public class CatController : TextureFunctionMonoBehaviour {
 						SM_PlayBoneAnimation("strech","Strech");
 						
 					} else {
-						SM_PlayBoneAnimation("sleep","Sleep", (float)UnityEngine.Random.Range(10, 20));
+						SM_PlayBoneAnimation("sleep","Sleep", UnityEngine.Random.Range(10, 20));
 						
 					}
 					break;

@@ -95,7 +95,7 @@ public class GUIEndingController : GUIPanel
     public void FadeOutCompleted()
     {
         GameManager.SwitchRoom(string.Format("Room{0:00}", StateIndex));
-        PlayerController.sInstance.RoomUse = new int[5];
+        PlayerController.sInstance.RoomUse = new int[PlayerController.RoomCount];
         PlayerController.sInstance.RoomUse[StateIndex - 1] = 1;
         foreach (var aInfo in RoomIdList[StateIndex - 1].CatList)
         {

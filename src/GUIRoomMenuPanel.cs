@@ -20,7 +20,7 @@ public class GUIRoomMenuPanel :  GUIPanel
 		base.OnPreShow();
 		ItemController.sInstance.gameObject.active = false;
         Shop.transform.localPosition = new Vector3(0, -760, -1);
-         ((Shop.transform.GetChild(0) as Transform)).transform.localPosition =Vector3.zero ;
+         Shop.transform.GetChild(0).transform.localPosition =Vector3.zero ;
 	}
 	public override void OnPreHide()
 	{

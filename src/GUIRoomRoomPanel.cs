@@ -79,7 +79,7 @@ public class GUIRoomRoomPanel : GUIPanel
             if (info.Buy)
             {
                 GameManager.SwitchRoom(string.Format("Room{0:00}", mSelectedRoomIndex + 1));
-                PlayerController.sInstance.RoomUse = new int[5];
+                PlayerController.sInstance.RoomUse = new int[PlayerController.RoomCount];
                 PlayerController.sInstance.RoomUse[mSelectedRoomIndex] = 1;
                 
                 PlayerController.SaveGame();
