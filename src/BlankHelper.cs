@@ -3,7 +3,4 @@ using UnityEngine;
 
 internal class BlankHelper
 {
-	public BlankHelper()
-	{
-	}
 }

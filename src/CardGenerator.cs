@@ -982,12 +982,11 @@ public class CardGenerator : MonoBehaviour
 		if (CanLoop)
 		{
 			List<Card> cards = new List<Card>();
-			int i = SeedFace.Cards.Count - 1, c = 0;
+			int i = SeedFace.Cards.Count - 1;
 			while (i >= 0)
 			{
 				cards.Add(SeedFace.Cards[i]);
 				i--;
-				c++;
 			}
 			History.Regist(cards.Reverse<Card>().ToArray(), Seed);
 			foreach (Card item in cards)

@@ -6,7 +6,6 @@ public class FriendMax : MonoBehaviour
     public GameObject SmallHeart;
 
     public GameObject ParticleEffect;
-    static GUIDialogCallback bt;
 
     void Start()
     {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class GUIRoomController : MonoBehaviour
 {
-	public GUIRoomController() {}
-
 	void Start()
 	{
 	}

@@ -97,7 +97,6 @@ public class GUISolitaireFace : GUIPanel
         };
     }
 
-    private static GUIDialogCallback bw;
     
     
 

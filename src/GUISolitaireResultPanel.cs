@@ -25,8 +25,6 @@ public class GUISolitaireResultPanel : GUIPanel
 
   bool mCountCuted;
 
-  public GUISolitaireResultPanel() { }
-
   void Start()
   {
   }

@@ -24,8 +24,6 @@ public class GUISolitaireRulePanel : GUIPanel
     int tourOf;
     bool isRandom;
 
-    public GUISolitaireRulePanel() { }
-
     public override void OnPreShow()
     {
         base.OnPreShow();
@@ -85,7 +83,6 @@ public class GUISolitaireRulePanel : GUIPanel
         }
     }
 
-    static GUIDialogCallback ca;
     public override void OnPostHide()
     {
         if (PlayerPrefs.GetInt("TourOf", 3) != tourOf || isRandom != (PlayerPrefs.GetInt("SolitaireRandom", 0) == 1))

@@ -11,8 +11,6 @@ public class GUISolitaireTutoPanel : GUIPanel
   public exSpriteFont Message;
   public CardGenerator CardGenerator;
 
-    public GUISolitaireTutoPanel() { }
-
     void Start()
     {
         Finger.gameObject.active = false;

@@ -17,8 +17,6 @@ public class History
 
   public CardSet mHistories = new CardSet();
 
-  public History() { }
-
   public bool CanUndo { get { return ( null != mHistories ); } }
 
   public bool AutoDealtCancel;

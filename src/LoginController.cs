@@ -88,7 +88,7 @@ public class LoginController : MonoBehaviour {
         // Both popups are loaded from Resources by prefab path and appear after a two-second
         // delay.
         yield return new WaitForSeconds(2);
-        GameObject neconohi = (GameObject)Instantiate(Resources.Load("Prefab/Neconohi"));
+        Instantiate(Resources.Load("Prefab/Neconohi"));
     }
 
     IEnumerator ShowDailyBonus() {

@@ -4,8 +4,6 @@ public class NewIcon : MonoBehaviour
 {
 
 
-  public NewIcon() { }
-
   void Start()
   {
     iTween.PunchScale(

@@ -8,8 +8,6 @@ public class SmallCatHeart : MonoBehaviour
 
 	void Start ()
     {
-        Color color = GetComponent<exSprite>().color;
-
         GetComponent<exSprite>().color = HeartColors[Random.Range(0, HeartColors.Length)];
 
         transform.localScale = Vector3.one * Random.Range(0.250F, 1.50F);

@@ -9,8 +9,6 @@ public class TicketRequestDialog : GUIDialog {
 	public exSpriteFont From;
 	public exSpriteFont To;
 
-	public TicketRequestDialog() {
-	}
 	// Use this for initialization
 	void OnEnable() {
 		// Runs on every activation, so each Show refreshes the labels; a DoublePoint of 3 displays
