@@ -334,9 +334,9 @@ public class CardGenerator : MonoBehaviour
 			if (dialog == null)
 			{
 				dialog = GUIDialog.Show(this.transform, GameString.GetString("COMMON_GAME_STOP"), GUIDialog.GUIDialogButton.YesNo, true);
-				dialog.Callback = delegate(GUIDialog arg1, GUIDialog.GUIDialogButton arg2)
+				dialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton b)
 				{
-					if (arg2 == GUIDialog.GUIDialogButton.Yes)
+					if (b == GUIDialog.GUIDialogButton.Yes)
 					{
 						// Quitting clears the save flag so the abandoned game is not restored, and
 						// shows the loss panel without awarding points.
@@ -1086,17 +1086,17 @@ public class CardGenerator : MonoBehaviour
 	Card[] GetCards()
 	{
 		int count = CardList.Count;
-		ArrayList numbers = new ArrayList();
-		ArrayList numbers1 = new ArrayList();
+		ArrayList highIndexes = new ArrayList();
+		ArrayList lowIndexes = new ArrayList();
 		for (int i = 0; i < count; i++)
 		{
 			if (i % 13 > 4)
 			{
-				numbers.Add(i);
+				highIndexes.Add(i);
 			}
 			else
 			{
-				numbers1.Add(i);
+				lowIndexes.Add(i);
 			}
 			
 		}
@@ -1104,18 +1104,18 @@ public class CardGenerator : MonoBehaviour
 		System.Random rd = new System.Random();
 
 		int cnt = 0;
-		while (numbers.Count > 0)
+		while (highIndexes.Count > 0)
 		{
-			int rdNum = rd.Next(0, numbers.Count);
-			ramdomNumbers[cnt] = CardList[(int)numbers[rdNum]];
-			numbers.Remove(numbers[rdNum]);
+			int rdNum = rd.Next(0, highIndexes.Count);
+			ramdomNumbers[cnt] = CardList[(int)highIndexes[rdNum]];
+			highIndexes.Remove(highIndexes[rdNum]);
 			cnt++;
 		}
-		while (numbers1.Count > 0)
+		while (lowIndexes.Count > 0)
 		{
-			int rdNum = rd.Next(0, numbers1.Count);
-			ramdomNumbers[cnt] = CardList[(int)numbers1[rdNum]];
-			numbers1.Remove(numbers1[rdNum]);
+			int rdNum = rd.Next(0, lowIndexes.Count);
+			ramdomNumbers[cnt] = CardList[(int)lowIndexes[rdNum]];
+			lowIndexes.Remove(lowIndexes[rdNum]);
 			cnt++;
 		}
 		return ramdomNumbers;
@@ -1209,27 +1209,27 @@ public class CardGenerator : MonoBehaviour
 		}
 		while (l < m)
 		{
-			foreach (var item2 in Fields)
+			foreach (var column in Fields)
 			{
-				for (int i = lframe; i < item2.Cards.Count; i++)
+				for (int i = lframe; i < column.Cards.Count; i++)
 				{
 
-					Card item = item2.Cards[i];
-					item.transform.parent = item2.transform;
+					Card item = column.Cards[i];
+					item.transform.parent = column.transform;
 					Hashtable hash = new Hashtable();
 					// k rises with every column on every row, so later cards sit nearer the
 					// camera, and n staggers the start delay by 0.05 s per card. With seven
 					// columns row 0 deals 7 cards, row 1 deals 6, and so on until all 28 have
 					// moved.
-					hash["position"] = item2.transform.position + lframe * CardSpace + Vector3.back * k * 5;
+					hash["position"] = column.transform.position + lframe * CardSpace + Vector3.back * k * 5;
 					hash["EaseType"] = iTween.EaseType.easeInOutQuad;
 					hash["Delay"] = 0.05f * n;
 					hash["Time"] = 0.2f;
-					item.CardsGroup = item2;
+					item.CardsGroup = column;
 
 					// Sibling links are rebuilt here; DragCard, MoveCard and the hint checks rely
 					// on them to find the cards above and below.
-					if (i > 0) item.PreviewSibilng = item2.Cards[i - 1];
+					if (i > 0) item.PreviewSibilng = column.Cards[i - 1];
 					if (item.PreviewSibilng != null)
 						item.PreviewSibilng.NextSibilng = item;
 					item.Goto(hash);

@@ -223,9 +223,9 @@ public class CatGenerator : MonoBehaviour
 		if (PlayerController.sInstance.NewCatList[aCatIndex] == false)
 		{
 			PlayerController.sInstance.NewCatList[aCatIndex] = true;
-			GameObject aHeart = GenerateNew(aCatComp.IconLocator.transform);
+			GameObject aNewIcon = GenerateNew(aCatComp.IconLocator.transform);
 			
-			aHeart.GetComponent<FriendshipIcon>().SetStarCount(CatInfoList.sInstance.CatList[aCatIndex].Rarelity);
+			aNewIcon.GetComponent<FriendshipIcon>().SetStarCount(CatInfoList.sInstance.CatList[aCatIndex].Rarelity);
 		}
 		else if (PlayerController.sInstance.EngagedList[aCatIndex] == false)
 		{

@@ -15,8 +15,8 @@ public class FaceBookPostManager : MonoBehaviour
         GUIRoomMenuPanel.sInstance.Background.active = false;
         GUIRoomMenuPanel.sInstance.Hide();
 
-        var ddialog = GUIDialog.Show(null, GameString.GetString("FACEBOOK_POSTIMAGE_ASK"), GUIDialog.GUIDialogButton.YesNo);
-        ddialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton b)
+        var dialog = GUIDialog.Show(null, GameString.GetString("FACEBOOK_POSTIMAGE_ASK"), GUIDialog.GUIDialogButton.YesNo);
+        dialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton b)
         {
             if (b == GUIDialog.GUIDialogButton.Yes)
             {

@@ -84,10 +84,10 @@ public class GUIDebugPanel : GUIPanel
 			var aMineControllers = FindSceneObjectsOfType(typeof(MineSweeperController));
 			if(aMineControllers.Length > 0 )
 			{
-				MineSweeperController b = aMineControllers[0] as MineSweeperController;
-				if(b != null)
+				MineSweeperController aMineController = aMineControllers[0] as MineSweeperController;
+				if(aMineController != null)
 				{
-					b.SetFlags();
+					aMineController.SetFlags();
 				}
 			}
 		}

@@ -28,25 +28,25 @@ public class GUIDialog : GUIController
 	
     public static GUIDialog Show(Transform parent, string message, GUIDialogButton button, bool autoDestroy = true)
     {
-        var aObject = ((GameObject)Instantiate(Resources.Load("Prefab/Dialog"))).GetComponent<GUIDialog>();
+        var aDialog = ((GameObject)Instantiate(Resources.Load("Prefab/Dialog"))).GetComponent<GUIDialog>();
         if (button == GUIDialogButton.Ok)
         {
-            aObject.ButtonOk.SetActiveRecursively(true);
-            aObject.ButtonYes.SetActiveRecursively(false);
-            aObject.ButtonNo.SetActiveRecursively(false);
+            aDialog.ButtonOk.SetActiveRecursively(true);
+            aDialog.ButtonYes.SetActiveRecursively(false);
+            aDialog.ButtonNo.SetActiveRecursively(false);
         }
         else
         {
-            aObject.ButtonOk.SetActiveRecursively(false);
+            aDialog.ButtonOk.SetActiveRecursively(false);
         }
-        aObject.Message.text = message;
-        aObject.mAutoDestroy = autoDestroy;
-        aObject.GetComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1);
-        aObject.transform.parent = parent;
-        aObject.transform.position = Vector3.forward * (Camera.main.transform.position.z + 50 - (Dialogs.Count * 3));
-        aObject.Zindex = Dialogs.Count;
-        Dialogs.Add(aObject);
-        return aObject;
+        aDialog.Message.text = message;
+        aDialog.mAutoDestroy = autoDestroy;
+        aDialog.GetComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1);
+        aDialog.transform.parent = parent;
+        aDialog.transform.position = Vector3.forward * (Camera.main.transform.position.z + 50 - (Dialogs.Count * 3));
+        aDialog.Zindex = Dialogs.Count;
+        Dialogs.Add(aDialog);
+        return aDialog;
     }
 
     public override void OnButtonPressed(Transform target)

@@ -37,11 +37,11 @@ public class GUIRoomCollectionPanel : GUIPanel {
 			CatGroupList.Clear();
 		}
 		
-		float ratio = 0;
+		float completeOffset = 0;
 		
 		if (PlayerController.sInstance.GetCollectionRate() == 1.0f)
 		{
-			ratio = 50;
+			completeOffset = 50;
 			Complete.active = true;
 		}
 		else
@@ -118,7 +118,7 @@ public class GUIRoomCollectionPanel : GUIPanel {
 			{
 				emptyGroup.GetComponent<CatGroup>().SetComplete();
 			}
-			emptyGroup.transform.localPosition = ratio * Vector3.down +
+			emptyGroup.transform.localPosition = completeOffset * Vector3.down +
 				Vector3.down * (160 * groupIdx) +
 				Vector3.back + Vector3.up * 120;
 			CatGroupList.Add(emptyGroup);

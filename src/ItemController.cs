@@ -268,7 +268,7 @@ public class ItemController : MonoBehaviour {
         Vector3 pos = Vector3.zero;
         // Ends true only when no mouse button is pressed, held or released this frame; it gates
         // the cleanup at the end of Update.
-        bool useMouse = false;
+        bool noMouseButton = false;
 
         // スマホ用
 		if(Input.touchCount == 1) {
@@ -278,7 +278,7 @@ public class ItemController : MonoBehaviour {
 
 		if(Input.touchCount == 0)
 		{
-			useMouse = true;
+			noMouseButton = true;
 		}
 
 		// マウスだったら。実機では利用しない
@@ -286,25 +286,25 @@ public class ItemController : MonoBehaviour {
 		{
 			touchPhase = TouchPhase.Began;
 			pos = Input.mousePosition;
-			useMouse = false;
+			noMouseButton = false;
 		}
 		// マウスボタン離した
 		else if(Input.GetMouseButtonUp(0))
 		{
 			touchPhase = TouchPhase.Ended;
 			pos = Input.mousePosition;
-			useMouse = false;
+			noMouseButton = false;
 		}
 		// マウスボタン押下中
 		else if(Input.GetMouseButton(0))
 		{
 			touchPhase = TouchPhase.Moved;
 			pos = Input.mousePosition;
-			useMouse = false;
+			noMouseButton = false;
 		}
 		else
 		{
-			useMouse = true;
+			noMouseButton = true;
 		}
 
         if (touchPhase != TouchPhase.Stationary) {
@@ -384,7 +384,7 @@ public class ItemController : MonoBehaviour {
         
         // With nothing pressed, every idle item is stopped and removed, and destroyed entries are
         // dropped. The a-- keeps the loop on the element that shifted into the removed slot.
-        if( (Input.touchCount == 0) && useMouse && (CurrentItems.Count > 0) ) {
+        if( (Input.touchCount == 0) && noMouseButton && (CurrentItems.Count > 0) ) {
             for (int a = 0; a < CurrentItems.Count; a++) {
                 if (CurrentItems[a] != null) {
                     if (!CurrentItems[a].IsPlaying) {

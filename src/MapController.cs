@@ -33,10 +33,10 @@ public class MapController : MonoBehaviour {
 		
 		mReferenceBound = referenceBound;
 
-		Vector2 offset = transform.renderer.material.mainTextureScale;
-		offset.x = size.x;
-		offset.y = size.y;
-		transform.renderer.material.mainTextureScale = offset;
+		Vector2 textureScale = transform.renderer.material.mainTextureScale;
+		textureScale.x = size.x;
+		textureScale.y = size.y;
+		transform.renderer.material.mainTextureScale = textureScale;
 
 		if (size.x == 8 && size.y == 8)
 		{

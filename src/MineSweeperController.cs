@@ -434,9 +434,9 @@ public class MineSweeperController : MonoBehaviour
 			else if (dialog == null)
 			{
 				dialog = GUIDialog.Show(this.transform, GameString.GetString("COMMON_GAME_STOP"), GUIDialog.GUIDialogButton.YesNo, true);
-				dialog.Callback = delegate(GUIDialog arg1, GUIDialog.GUIDialogButton arg2)
+				dialog.Callback = delegate(GUIDialog d, GUIDialog.GUIDialogButton b)
 				{
-					if (arg2 == GUIDialog.GUIDialogButton.Yes)
+					if (b == GUIDialog.GUIDialogButton.Yes)
 					{
 						PlayerPrefs.SetInt("MineSweeperSave", 0);
 						if (mIsGameRunning)

@@ -86,9 +86,9 @@ public class RoomController : MonoBehaviour
         {
            SetFullScreen();
 
-           foreach (GameObject gameObject in RoomItemList)
+           foreach (GameObject roomItem in RoomItemList)
            {
-               gameObject.active = false;
+               roomItem.active = false;
            }
         }
         else
@@ -117,17 +117,17 @@ public class RoomController : MonoBehaviour
 
     public void DeployRoomItem()
     {
-        foreach (GameObject gameObject in RoomItemList)
+        foreach (GameObject roomItem in RoomItemList)
         {
-            gameObject.active = true;
-            gameObject.transform.Translate(Vector3.up * 800.0F);
+            roomItem.active = true;
+            roomItem.transform.Translate(Vector3.up * 800.0F);
         }
 
         int index = 1;
 
-        foreach (GameObject gameObject in RoomItemList)
+        foreach (GameObject roomItem in RoomItemList)
         {
-            iTween.MoveBy(gameObject, iTween.Hash("amount", Vector3.down * 800.0F, "easeType", iTween.EaseType.easeOutBounce, "time", 2.0F, "delay", 0.3F * index));
+            iTween.MoveBy(roomItem, iTween.Hash("amount", Vector3.down * 800.0F, "easeType", iTween.EaseType.easeOutBounce, "time", 2.0F, "delay", 0.3F * index));
             
             index++;
         }

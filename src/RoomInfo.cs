@@ -65,13 +65,13 @@ public class RoomInfo : MonoBehaviour
     {
         GUIRoomRoomPanel.Name.text = GameString.GetString("ROOM_NAME_" + this.name.ToUpper());
 
-        exSpriteFont sprite1 = GUIRoomRoomPanel.Message[0];
+        exSpriteFont firstMessage = GUIRoomRoomPanel.Message[0];
 
         string message = GameString.GetString("ROOM_MESSAGE_" + this.name.ToUpper());
 
         GUIRoomRoomPanel.Message[1].text = message;
 
-        sprite1.text = message;
+        firstMessage.text = message;
 
         GUIRoomRoomPanel.Pt.text = Price.ToString() + "pt";
     }
